@@ -45,6 +45,7 @@ namespace GARVEDOR.MobileApp.Eventos
       DependencyService.Register<CertificadosService>();
       DependencyService.Register<ConsultorService>();
       DependencyService.Register<OneSignalService>();
+      DependencyService.Register<Downloader>();
 
       Current.MainPage = new SplashView();
     }

@@ -1,7 +1,5 @@
-using GARVEDOR.MobileApp.Eventos.Controls;
 using GARVEDOR.MobileApp.Eventos.Renderers;
 using GARVEDOR.MobileApp.Eventos.ViewModels;
-using GARVEDOR.MobileApp.Eventos.ViewModels.Base;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

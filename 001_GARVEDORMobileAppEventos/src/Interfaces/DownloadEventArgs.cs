@@ -2,8 +2,13 @@ using System;
 
 namespace GARVEDOR.MobileApp.Eventos.Interfaces
 {
+    /// <summary>
+    /// FilePath is typed Object, so handlers must cast it, and they should check FileSaved before
+    /// using it.
+    /// </summary>
     public class DownloadEventArgs : EventArgs
     {
+        public Object FilePath;
         public bool FileSaved;
 
         /// <summary>

@@ -124,7 +124,7 @@ namespace GARVEDOR.MobileApp.Eventos.Models
 
                     };
 
-                    var requestcan = await Services.JsonServices.PostAsyncSecureArquivo<bool>(AppSettings.WebApiUrl, $"/np/eventos/api/feed/", Services.UsuarioServices.UsuarioApp.token_type, Services.UsuarioServices.UsuarioApp.access_token, dadosPost);
+                    var requestcan = await Services.JsonServices.PostAsyncSecureArquivo<bool>(AppSettings.WebApiUrl, $"/np/eventos/api/feed/", Services.UsuarioServices.UsuarioApp.token_type, Services.UsuarioServices.UsuarioApp.access_token, dadosPost, null);
                     if (requestcan)
                     {
                         await Services.DialogServices.MostrarMensagem("", "Anotação Compartilhada No Feed.");

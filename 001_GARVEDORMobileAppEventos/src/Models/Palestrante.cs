@@ -1,5 +1,4 @@
 using GARVEDOR.MobileApp.Eventos.Services;
-using GARVEDOR.MobileApp.Eventos.Utilities;
 using Rg.Plugins.Popup.Services;
 using System;
 using Xamarin.Forms;

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using GARVEDOR.MobileApp.Eventos.Helpers;
 using GARVEDOR.MobileApp.Eventos.ViewModels;
 using Xamarin.Essentials;
 using Xamarin.Forms;

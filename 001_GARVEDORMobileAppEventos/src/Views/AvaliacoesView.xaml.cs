@@ -1,4 +1,3 @@
-using GARVEDOR.MobileApp.Eventos.Notification;
 using GARVEDOR.MobileApp.Eventos.Views;
 using GARVEDOR.MobileApp.Eventos.ViewModels;
 using System;

@@ -1,11 +1,8 @@
-using GARVEDOR.MobileApp.Eventos.Dal;
-using GARVEDOR.MobileApp.Eventos.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace GARVEDOR.MobileApp.Eventos.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AvaliarEventoView : ContentPage
     {
         /// <summary>
@@ -60,18 +57,18 @@ namespace GARVEDOR.MobileApp.Eventos.Views
 
         /// <summary>
         /// Page resources win over application resources; returns null when neither has the key,
-        /// leaving the default font.
+        /// leaving the default font. A font given per platform is read as this platform's name.
         /// </summary>
         private object FindResource(string key)
         {
             if (Resources != null && Resources.TryGetValue(key, out var value))
             {
-                return value;
+                return value is OnPlatform<string> fonte ? (string)fonte : value;
             }
 
             if (Application.Current?.Resources != null && Application.Current.Resources.TryGetValue(key, out value))
             {
-                return value;
+                return value is OnPlatform<string> fonteApp ? (string)fonteApp : value;
             }
 
             return null;

@@ -3,7 +3,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace GARVEDOR.MobileApp.Eventos.Views{
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AvaliarEventoView : ContentPage{
         private DataTemplate CriarTemplatePergunta()
         {
@@ -35,7 +34,7 @@ namespace GARVEDOR.MobileApp.Eventos.Views{
                 repeaterRespostas.SetValue(StackLayout.SpacingProperty, 15d);
                 repeaterRespostas.SetValue(StackLayout.OrientationProperty, StackOrientation.Horizontal);
                 repeaterRespostas.SetValue(View.HorizontalOptionsProperty, LayoutOptions.CenterAndExpand);
-                repeaterRespostas.SetValue(RepeaterView.ItemTemplateProperty, CriarTemplateResposta());
+                repeaterRespostas.SetValue(RepeaterView.ItemTemplateProperty, CriarTemplateOpcaoResposta());
                 stack.Children.Add(repeaterRespostas);
 
                 var separador = new BoxView
@@ -48,15 +47,6 @@ namespace GARVEDOR.MobileApp.Eventos.Views{
 
                 return stack;
             });
-        }
-
-        private object ObterRecurso(string chave)
-        {
-            if (Resources != null && Resources.TryGetValue(chave, out var valor))
-                return valor;
-            // Falls back to the application resources when the page has no such key; the indexer
-            // throws if the key is missing there too.
-            return Application.Current.Resources[chave];
         }
     }
 }

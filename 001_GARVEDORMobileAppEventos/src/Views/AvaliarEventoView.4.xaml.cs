@@ -1,6 +1,4 @@
 using Newtonsoft.Json;
-using GARVEDOR.MobileApp.Eventos.Controls.Handlers;
-using GARVEDOR.MobileApp.Eventos.DataContracts.Avaliacao;
 using GARVEDOR.MobileApp.Eventos.Services;
 using GARVEDOR.MobileApp.Eventos.ViewModels;
 using System.Collections.Generic;
@@ -14,7 +12,6 @@ using Xamarin.Forms.Xaml;
 
 namespace GARVEDOR.MobileApp.Eventos.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AvaliarEventoView : ContentPage
     {
         private DataTemplate CriarTemplateOpcaoResposta()
@@ -102,15 +99,15 @@ namespace GARVEDOR.MobileApp.Eventos.Views
         /// <summary>
         /// Looks up the page's own resources first, then the application's, so a key defined on
         /// this page takes precedence; a key found in neither throws KeyNotFoundException instead
-        /// of returning null.
+        /// of returning null. A font given per platform is read as this platform's name.
         /// </summary>
         private object ObterRecurso(string chave)
         {
             object valor;
             if (Resources != null && Resources.TryGetValue(chave, out valor))
-                return valor;
-            if (Application.Current != null && Application.Current.Resources.TryGetValue(chave, out valor))
-                return valor;
+                return valor is OnPlatform<string> fonte ? (string)fonte : valor;
+            if (Xamarin.Forms.Application.Current != null && Xamarin.Forms.Application.Current.Resources.TryGetValue(chave, out valor))
+                return valor is OnPlatform<string> fonteApp ? (string)fonteApp : valor;
             throw new KeyNotFoundException(chave);
         }
     }

@@ -26,6 +26,9 @@ namespace GARVEDOR.MobileApp.Eventos.Views
         public AvaliarEventoView(AvaliacoesViewModel p_AvaliacoesViewModel)
         {
             InitializeComponent();
+            RepeaterPerguntas.ItemTemplate = CriarTemplatePergunta();
+            RepeaterProfessores.ItemTemplate = new DataTemplate(CreatePerguntaView);
+            RepeaterEventosInteresse.ItemTemplate = CriarTemplateEventoInteresse();
             // Android only: the right padding on the navigation area replaces the left offset of
             // the back arrow, so the centre content stays centred.
             if (Device.RuntimePlatform == "Android") StkNavigationCenter.Padding = new Thickness(0, 0, 45, 0);

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace GARVEDOR.MobileApp.Eventos.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AvaliarEventoView : ContentPage
     {
         public AvaliarEventoView()
@@ -44,9 +43,8 @@ namespace GARVEDOR.MobileApp.Eventos.Views
                 HorizontalOptions = LayoutOptions.CenterAndExpand
             };
             rptRespostas.SetBinding(RepeaterView.ItemsSourceProperty, "lstRespostas");
-            // The template builds a fresh view per answer; passing CreateRespostaView as a factory
-            // rather than a built view keeps answers from sharing one view instance.
-            rptRespostas.SetValue(RepeaterView.ItemTemplateProperty, new DataTemplate(CreateRespostaView));
+            // The template builds a fresh view per answer, so answers share no view instance.
+            rptRespostas.SetValue(RepeaterView.ItemTemplateProperty, CreateRespostaTemplate());
             stkPergunta.Children.Add(rptRespostas);
 
             var boxSeparador = new BoxView

@@ -11,11 +11,8 @@ using Xamarin.Forms.Xaml;
 
 namespace GARVEDOR.MobileApp.Eventos.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CertificadosView : ContentPage
     {
-        private Evento _evento;
-
         private StackLayout StkNavigationCenter;
         private StackLayout StkNavigationDireita;
         private Label LabelnmEvento;
@@ -23,20 +20,6 @@ namespace GARVEDOR.MobileApp.Eventos.Views
         private Span LabelStatusTextoEvento;
         private StackLayout StackOperacoesEvento;
         private ListView CollectionOficinas;
-
-        /// <summary>
-        /// The event is kept because selecting a workshop needs it, and the view model is built
-        /// from it. The binding context is set after the layout exists, so the bindings on the
-        /// page's elements resolve once it is assigned.
-        /// </summary>
-        public CertificadosView(Evento evento)
-        {
-            InitializeComponent();
-
-            _evento = evento;
-
-            BindingContext = new CertificadosViewModel(evento);
-        }
 
         /// <summary>
         /// The page is built in code. IsBusy switches between the loading animation and the
@@ -167,7 +150,7 @@ namespace GARVEDOR.MobileApp.Eventos.Views
                 SeparatorVisibility = SeparatorVisibility.None,
                 HasUnevenRows = true,
                 IsPullToRefreshEnabled = false,
-                ItemTemplate = new DataTemplate(LoadDataTemplate)
+                ItemTemplate = new DataTemplate(CreateCertificadoCell)
             };
             CollectionOficinas.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsBusy", converter: inverseBool));
             CollectionOficinas.ItemSelected += CollectionOficinas_ItemSelected;
@@ -243,41 +226,13 @@ namespace GARVEDOR.MobileApp.Eventos.Views
 
         /// <summary>
         /// Looks up application-wide resources, so they must exist before this page is created. A
-        /// missing key or a value of another type throws here.
+        /// missing key or a value of another type throws here; a font given per platform is read as
+        /// this platform's name.
         /// </summary>
         private static T Recurso<T>(string chave)
         {
-            return (T)Application.Current.Resources[chave];
-        }
-
-        void VisualizarCertificado_Clicked(object sender, EventArgs e)
-        {
-            var btn = (Button)sender;
-
-            var certificado = (Certificado)btn.CommandParameter;
-
-            ((CertificadosViewModel)BindingContext).VisualizarCertificado(certificado);
-        }
-
-        void DownloadCertificado_Clicked(object sender, EventArgs e)
-        {
-            var btn = (Button)sender;
-
-            var certificado = (Certificado)btn.CommandParameter;
-
-            ((CertificadosViewModel)BindingContext).DownloadCertificado(certificado.Oid);
-        }
-
-        void CollectionOficinas_ItemSelected(object sender, SelectedItemChangedEventArgs e)
-        {
-            var certificado = (Certificado)e.SelectedItem;
-
-            // Only entries with an Oid open a certificate. Entries without one are ignored when
-            // selected.
-            if (certificado.Oid != null)
-            {
-                ((CertificadosViewModel)BindingContext).ExibirCertificado(_evento, certificado.Oid);
-            }
+            var valor = Application.Current.Resources[chave];
+            return (T)(valor is OnPlatform<string> fonte ? (string)fonte : valor);
         }
     }
 }

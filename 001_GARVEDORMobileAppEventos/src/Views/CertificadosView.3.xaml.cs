@@ -1,8 +1,6 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using GARVEDOR.MobileApp.Eventos.Persistences;
-using GARVEDOR.MobileApp.Eventos.Helpers;
 using GARVEDOR.MobileApp.Eventos.Models;
 using GARVEDOR.MobileApp.Eventos.Services;
 using GARVEDOR.MobileApp.Eventos.ViewModels;
@@ -16,13 +14,13 @@ namespace GARVEDOR.MobileApp.Eventos.Views
         /// <summary>
         /// This checks the page's own resources first and then falls back to the application's. A
         /// key found in neither throws from the indexer, and a value of the wrong type makes the
-        /// cast throw.
+        /// cast throw. A font given per platform is read as this platform's name.
         /// </summary>
         private T GetResource<T>(string key)
         {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return (T)value;
-            return (T)Application.Current.Resources[key];
+            if (!(Resources != null && Resources.TryGetValue(key, out var value)))
+                value = Application.Current.Resources[key];
+            return (T)(value is OnPlatform<string> fonte ? (string)fonte : value);
         }
 
         /// <summary>

@@ -1,9 +1,7 @@
 using Lottie.Forms;
 using MvvmHelpers;
 using GARVEDOR.MobileApp.Eventos.Services;
-using GARVEDOR.MobileApp.Eventos.Utils;
 using GARVEDOR.MobileApp.Eventos.ViewModels;
-using GARVEDOR.MobileApp.Eventos.ViewModels.Amigos;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Extended;
@@ -11,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace GARVEDOR.MobileApp.Eventos.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FrmAmigos : ContentPage
     {
         /// <summary>
@@ -20,13 +17,6 @@ namespace GARVEDOR.MobileApp.Eventos.Views
         private ListView ListAmigos;
         private ListView ListAmigosRecebidos;
         private ListView ListAmigosEnviados;
-
-        public FrmAmigos()
-        {
-            InitializeComponent();
-
-           
-        }
 
         private void InitializeComponent()
         {
@@ -82,11 +72,7 @@ namespace GARVEDOR.MobileApp.Eventos.Views
 
             ListAmigos = CriarLista("ItemsAmigos", "CmdAtualizaAmigos");
             ListAmigos.ItemSelected += ListAmigos_ItemSelected;
-            var templateAmigos = new TemplateAmigos();
-            var dataTemplateAmigos = new DataTemplate(templateAmigos.LoadDataTemplate);
-            templateAmigos.parentValues = new object[] { dataTemplateAmigos, ListAmigos, stackAmigos, conteudo, this };
-            templateAmigos.root = this;
-            ListAmigos.ItemTemplate = dataTemplateAmigos;
+            ListAmigos.ItemTemplate = CriarTemplateAmigo();
             stackAmigos.Children.Add(ListAmigos);
             conteudo.Children.Add(stackAmigos);
 
@@ -97,11 +83,7 @@ namespace GARVEDOR.MobileApp.Eventos.Views
 
             ListAmigosRecebidos = CriarLista("ItemsAmigosRecebidos", "CmdAtualizaAmigosRecebidos");
             ListAmigosRecebidos.ItemSelected += ListAmigosRecebidos_ItemSelected;
-            var templateRecebidos = new TemplateAmigosRecebidos();
-            var dataTemplateRecebidos = new DataTemplate(templateRecebidos.LoadDataTemplate);
-            templateRecebidos.parentValues = new object[] { dataTemplateRecebidos, ListAmigosRecebidos, stackRecebidos, conteudo, this };
-            templateRecebidos.root = this;
-            ListAmigosRecebidos.ItemTemplate = dataTemplateRecebidos;
+            ListAmigosRecebidos.ItemTemplate = new DataTemplate(CriarCelulaSolicitacao);
             stackRecebidos.Children.Add(ListAmigosRecebidos);
             conteudo.Children.Add(stackRecebidos);
 
@@ -112,11 +94,7 @@ namespace GARVEDOR.MobileApp.Eventos.Views
 
             ListAmigosEnviados = CriarLista("ItemsAmigosEnviados", "CmdAtualizaAmigosEnviados");
             ListAmigosEnviados.ItemSelected += ListAmigosEnviados_ItemSelected;
-            var templateEnviados = new TemplateAmigosEnviados();
-            var dataTemplateEnviados = new DataTemplate(templateEnviados.LoadDataTemplate);
-            templateEnviados.parentValues = new object[] { dataTemplateEnviados, ListAmigosEnviados, stackEnviados, conteudo, this };
-            templateEnviados.root = this;
-            ListAmigosEnviados.ItemTemplate = dataTemplateEnviados;
+            ListAmigosEnviados.ItemTemplate = new DataTemplate(new ah().LoadDataTemplate);
             stackEnviados.Children.Add(ListAmigosEnviados);
             conteudo.Children.Add(stackEnviados);
 
@@ -203,13 +181,14 @@ namespace GARVEDOR.MobileApp.Eventos.Views
 
         /// <summary>
         /// Looks the key up in the page's own resources first, then in the application's. A missing
-        /// key in both throws, and a value of another type fails the cast.
+        /// key in both throws, and a value of another type fails the cast. A font given per platform
+        /// is read as this platform's name.
         /// </summary>
         private T Recurso<T>(string chave)
         {
-            if (Resources != null && Resources.TryGetValue(chave, out var valor))
-                return (T)valor;
-            return (T)Application.Current.Resources[chave];
+            if (!(Resources != null && Resources.TryGetValue(chave, out var valor)))
+                valor = Application.Current.Resources[chave];
+            return (T)(valor is OnPlatform<string> fonte ? (string)fonte : valor);
         }
     }
 }

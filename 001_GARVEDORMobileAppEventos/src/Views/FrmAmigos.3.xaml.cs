@@ -1,25 +1,14 @@
 using ImageCircle.Forms.Plugin.Abstractions;
 using GARVEDOR.MobileApp.Eventos.Models;
 using GARVEDOR.MobileApp.Eventos.Services;
-using GARVEDOR.MobileApp.Eventos.Views.FichaEvento;
-using GARVEDOR.MobileApp.Eventos.Views.Menu;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace GARVEDOR.MobileApp.Eventos.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Views\\Feed\\FrmAmigos.xaml")]
     public partial class FrmAmigos : ContentPage
     {
-        #region ::Constructures::
-        public FrmAmigos()
-        {
-            InitializeComponent();
-        }
-        #endregion
-
         #region ::Templates::
         private DataTemplate CriarTemplateAmigo()
         {

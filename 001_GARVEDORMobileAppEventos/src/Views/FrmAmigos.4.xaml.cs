@@ -2,22 +2,14 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using GARVEDOR.MobileApp.Eventos.ViewModels.Feed;
-using GARVEDOR.MobileApp.Eventos.Models.Participante;
-using GARVEDOR.MobileApp.Eventos.Services.UI;
 using GARVEDOR.MobileApp.Eventos.Services;
 using System.Timers;
 using ImageCircle.Forms.Plugin.Abstractions;
 
 namespace GARVEDOR.MobileApp.Eventos.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FrmAmigos : ContentPage
     {
-        public FrmAmigos ()
-        {
-            InitializeComponent ();
-        }
-
         /// <summary>
         /// Builds the template row for one pending friend request: photo in column 0, name and
         /// buttons in column 1. Every binding path is resolved against the row's item, not the

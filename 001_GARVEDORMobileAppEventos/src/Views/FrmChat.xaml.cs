@@ -1,4 +1,3 @@
-using GARVEDOR.MobileApp.Eventos.Service;
 using GARVEDOR.MobileApp.Eventos.ViewModels;
 using System.Linq;
 using Xamarin.Forms;

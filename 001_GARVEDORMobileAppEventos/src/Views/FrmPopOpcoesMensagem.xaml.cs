@@ -42,10 +42,10 @@ namespace GARVEDOR.MobileApp.Eventos.Views
       {
         // Only a true reply marks the message as deleted; a false reply and a thrown error show
         // the same message.
-        if (await JsonServices.PostAsyncSecure<bool>(AppSettings.WebApiUrl, "/np/eventos/api/"+"feedChat/PostExcluirMensagem/" + this.IsMensagem.idFeedAmizadeChatAmizade, UsuarioServices.UsuarioApp.token_type, UsuarioServices.UsuarioApp.access_token))
+        if (await JsonServices.PostAsyncSecure<bool>(AppSettings.WebApiUrl, "/np/eventos/api/"+"feedChat/PostExcluirMensagem/" + this.IsMensagem.idFeedAmizadeChatAmizade, UsuarioServices.UsuarioApp.token_type, UsuarioServices.UsuarioApp.access_token, null))
         {
           this.IsMensagem.dsMensagem = "Mensagem apagada...";
-          DialogServices.MostrarToast("Mensagem apagada");
+          DialogServices.MostrarToast("Mensagem apagada", 1);
         }
         else
           await DialogServices.MostrarMensagem("", "Não foi possível apagar esta mensagem, tente novamente mais tarde...");
@@ -63,7 +63,7 @@ namespace GARVEDOR.MobileApp.Eventos.Views
     private async void TapGestureCopiarMensagem_Tapped(Object sender, EventArgs e)
     {
       await Clipboard.SetTextAsync(this.IsMensagem.dsMensagem);
-      DialogServices.MostrarToast("Mensagem copiada");
+      DialogServices.MostrarToast("Mensagem copiada", 1);
       this.OnClose();
     }
   }

@@ -1,4 +1,3 @@
-using GARVEDOR.MobileApp.Eventos.Models.Request;
 using GARVEDOR.MobileApp.Eventos.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

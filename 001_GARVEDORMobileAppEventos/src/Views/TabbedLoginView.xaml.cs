@@ -6,7 +6,7 @@ using Xamarin.Forms.Xaml;
 namespace GARVEDOR.MobileApp.Eventos.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class TabbedLoginView : TabbedPage
+    public partial class TabbedLoginView : Xamarin.Forms.TabbedPage
     {
         public TabbedLoginView ()
 		{ 

@@ -1,7 +1,7 @@
 using GARVEDOR.MobileApp.Eventos.Interfaces;
 using GARVEDOR.MobileApp.Eventos.Models;
 using GARVEDOR.MobileApp.Eventos.Services;
-using GARVEDOR.MobileApp.Eventos.Services.UsuarioServices;
+using static GARVEDOR.MobileApp.Eventos.Services.UsuarioServices;
 using System;
 using System.Collections.Generic;
 using System.Linq;

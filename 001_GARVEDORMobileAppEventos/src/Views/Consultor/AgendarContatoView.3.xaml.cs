@@ -3,11 +3,12 @@ using Xamarin.Forms.Xaml;
 
 namespace GARVEDOR.MobileApp.Eventos.Views.Consultor
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AgendarContatoView : ContentPage
     {
         public AgendarContatoView()
         {
+            // Builds the XAML tree and assigns PickerModulos; bindings resolve only against a
+            // BindingContext exposing IsParticipante and IsAcompanhamentoContato.
             InitializeComponent();
         }
 
@@ -21,8 +22,7 @@ namespace GARVEDOR.MobileApp.Eventos.Views.Consultor
                     Padding = new Thickness(10)
                 };
 
-                // A null lookup leaves FontFamily at the platform default; a non-string resource
-                // makes the cast throw.
+                // A null lookup leaves FontFamily at the platform default.
                 var label = new Label
                 {
                     FontSize = 14,
@@ -43,11 +43,11 @@ namespace GARVEDOR.MobileApp.Eventos.Views.Consultor
         private object BuscarRecurso(string chave)
         {
             if (Resources != null && Resources.TryGetValue(chave, out var valor))
-                return valor;
+                return valor is OnPlatform<string> fonte ? (string)fonte : valor;
 
             if (Application.Current != null && Application.Current.Resources != null
                 && Application.Current.Resources.TryGetValue(chave, out valor))
-                return valor;
+                return valor is OnPlatform<string> fonteApp ? (string)fonteApp : valor;
 
             return null;
         }

@@ -18,6 +18,8 @@ namespace GARVEDOR.MobileApp.Eventos.Views.Consultor
             (ParticipanteDados p_ParticipanteEvento)
         {
             InitializeComponent();
+            RepeaterEventos.ItemTemplate = CriarTemplateModulo();
+            RepeaterProdutos.ItemTemplate = new DataTemplate(Template);
 
             BindingContext = ViewModel = new AgendarContatoViewModel();
 

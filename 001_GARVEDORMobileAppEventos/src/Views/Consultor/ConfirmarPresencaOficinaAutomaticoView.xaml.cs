@@ -1,5 +1,4 @@
 using Newtonsoft.Json.Linq;
-using GARVEDOR.MobileApp.Eventos.Helpers;
 using GARVEDOR.MobileApp.Eventos.Services;
 using GARVEDOR.MobileApp.Eventos.ViewModels.Consultor;
 using ZXing;

@@ -13,8 +13,6 @@ using Xamarin.Essentials;
 using System.Net.Http;
 using Plugin.DeviceOrientation;
 using Plugin.DeviceOrientation.Abstractions;
-using GARVEDOR.MobileApp.Eventos.Models.Alunos;
-using GARVEDOR.MobileApp.Eventos.ViewModels.Alunos;
 using ZXing.Mobile;
 
 namespace GARVEDOR.MobileApp.Eventos.Views.Consultor

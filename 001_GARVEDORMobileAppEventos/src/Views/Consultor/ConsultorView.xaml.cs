@@ -1,4 +1,4 @@
-using GARVEDOR.MobileApp.Eventos.Services.UsuarioServices;
+using GARVEDOR.MobileApp.Eventos.Services;
 using GARVEDOR.MobileApp.Eventos.ViewModels.Consultor;
 using Xamarin.Essentials;
 using Xamarin.Forms;

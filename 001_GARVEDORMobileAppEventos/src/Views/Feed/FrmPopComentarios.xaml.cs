@@ -1,7 +1,6 @@
 namespace GARVEDOR.MobileApp.Eventos.Views.Feed
 {
     using GARVEDOR.MobileApp.Eventos.Models;
-    using GARVEDOR.MobileApp.Eventos.Utils;
     using GARVEDOR.MobileApp.Eventos.ViewModels.Feed;
     using Rg.Plugins.Popup.Pages;
     using System;

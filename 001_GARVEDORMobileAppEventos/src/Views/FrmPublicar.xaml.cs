@@ -19,7 +19,7 @@ namespace GARVEDOR.MobileApp.Eventos.Views
             BindingContext = new PublicarVM(p_FeedVM);
         }
 
-        private static async void OnClose(object sender, EventArgs e)
+        private async void OnClose(object sender, EventArgs e)
         {
             // Pops the topmost popup on the stack.
             await PopupNavigation.Instance.PopAsync();

@@ -1,0 +1,96 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using GARVEDOR.MobileApp.Eventos;
+using GARVEDOR.MobileApp.Eventos.Models;
+using GARVEDOR.MobileApp.Eventos.Services;
+using Host;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting.Server;
+using Microsoft.AspNetCore.Hosting.Server.Features;
+using Microsoft.Extensions.DependencyInjection;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace GARVEDOR.MobileApp.Eventos.Tests
+{
+    /// <summary>
+    /// A phone in the host stand-in, running App against a fresh stand-in server: a test types the
+    /// commands a person would and reads the screen.
+    /// </summary>
+    public sealed class Celular : IDisposable
+    {
+        readonly WebApplication servidor;
+
+        public string Api { get; }
+        public string Pasta { get; } = Path.Combine(Path.GetTempPath(), "celular-" + Guid.NewGuid().ToString("N"));
+        public Telefone Telefone { get; private set; }
+        public List<string> Saida { get; } = new List<string>();
+        public Queue<string> Respostas { get; } = new Queue<string>();
+        public string Tela { get; private set; }
+
+        public Celular(bool online = true)
+        {
+            servidor = WebApi.Servidor.Criar(new[] { "--urls", "http://127.0.0.1:0" });
+            servidor.StartAsync().GetAwaiter().GetResult();
+            Api = servidor.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
+            Ligar(online);
+        }
+
+        /// <summary>Starts the phone with its data folder, as a new process would.</summary>
+        public void Ligar(bool online = true)
+        {
+            UsuarioServices.UsuarioApp = new Usuario();
+            ChatServices.IsConectou = false;
+            Telefone = new Telefone(Saida.Add, pergunta => Respostas.Count > 0 ? Respostas.Dequeue() : null);
+            Telefone.Iniciar(Api, Pasta, online);
+            Tela = Telefone.Tela();
+        }
+
+        public string Fazer(string comando)
+        {
+            Telefone.Executar(comando);
+            return Tela = Telefone.Tela();
+        }
+
+        /// <summary>The number of the first numbered line that holds the text.</summary>
+        public int N(string texto)
+        {
+            var linha = Tela.Split('\n').FirstOrDefault(l => l.Contains(texto) && Regex.IsMatch(l, @"\[\d+\]"));
+            Assert.True(linha != null, $"'{texto}' não está na tela:\n{Tela}");
+            // The mark nearest before the text: "abas: [1] Login [2] Eventos" gives 2 for "Eventos".
+            var marcas = Regex.Matches(linha, @"\[(\d+)\]");
+            var marca = marcas.LastOrDefault(m => m.Index < linha.IndexOf(texto)) ?? marcas.First();
+            return int.Parse(marca.Groups[1].Value);
+        }
+
+        public string Tocar(string texto) => Fazer($"tap {N(texto)}");
+
+        public string Digitar(string campo, string valor) => Fazer($"type {N(campo)} {valor}");
+
+        public string Entrar(string email, string senha)
+        {
+            Digitar("Email da Inscrição", email);
+            Digitar("Senha Cadastrada", senha);
+            return Tocar("(ACESSAR)");
+        }
+
+        /// <summary>Logs in and opens one of the user's events on its home page.</summary>
+        public string EntrarNoEvento(string email, string senha, string local)
+        {
+            Entrar(email, senha);
+            Fazer($"item {N(local)}");
+            Assert.Contains("== HomeLogadoView", Tela);
+            return Tela;
+        }
+
+        public void Dispose()
+        {
+            servidor.StopAsync().GetAwaiter().GetResult();
+            try { Directory.Delete(Pasta, true); } catch (IOException) { }
+        }
+    }
+}

@@ -31,6 +31,7 @@ namespace Host
 
         readonly LacoUi laco = new LacoUi();
         readonly List<Page> cadeia = new List<Page>();
+        Page raizAnterior;
         readonly Action<string> escrever;
         Tela tela;
 
@@ -89,6 +90,7 @@ namespace Host
             while (PopupNavigation.Instance.PopupStack.Count > 0)
                 PopupNavigation.Instance.PopAsync(false);
             cadeia.Clear();
+            raizAnterior = null;
             Dialogos.Clear();
 
             laco.Rodar(() => Dialogos.Count > 0, Limite, () => new App());
@@ -156,16 +158,30 @@ namespace Host
         /// </summary>
         void SeguirPaginas()
         {
-            var atuais = PaginasAtuais();
-            foreach (var saiu in cadeia.Where(p => !atuais.Contains(p)).Reverse().ToList())
-                saiu.SendDisappearing();
-            var novas = atuais.Where(p => !cadeia.Contains(p)).ToList();
-            cadeia.Clear();
-            cadeia.AddRange(atuais);
-            foreach (var pagina in atuais.Concat(PopupNavigation.Instance.PopupStack))
-                pagina.IsPlatformEnabled = true;
-            foreach (var nova in novas)
-                nova.SendAppearing();
+            // A page that appears may change the pages again (the splash replaces MainPage).
+            for (int vez = 0; vez < 10; vez++)
+            {
+                var raiz = Application.Current?.MainPage;
+                if (raiz != raizAnterior)
+                {
+                    // A new MainPage gets a new platform: the modal pages of the old one are gone.
+                    for (int i = raiz?.Navigation.ModalStack.Count ?? 0; i > 0 && raizAnterior != null; i--)
+                        raiz.Navigation.PopModalAsync(false);
+                    raizAnterior = raiz;
+                }
+                var atuais = PaginasAtuais();
+                foreach (var pagina in atuais.Concat(raiz?.Navigation.ModalStack ?? new List<Page>()).Concat(PopupNavigation.Instance.PopupStack).Append(raiz).Where(p => p != null))
+                    pagina.IsPlatformEnabled = true;
+                if (atuais.SequenceEqual(cadeia))
+                    return;
+                foreach (var saiu in cadeia.Where(p => !atuais.Contains(p)).Reverse().ToList())
+                    saiu.SendDisappearing();
+                var novas = atuais.Where(p => !cadeia.Contains(p)).ToList();
+                cadeia.Clear();
+                cadeia.AddRange(atuais);
+                foreach (var nova in novas)
+                    nova.SendAppearing();
+            }
         }
 
         /// <summary>The hardware back button.</summary>

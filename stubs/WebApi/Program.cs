@@ -15,6 +15,9 @@ namespace WebApi
     {
         public static void Main(string[] args) => Criar(args).Run();
 
+        /// <summary>The store of the server made last.</summary>
+        public static Loja Loja { get; private set; }
+
         /// <summary>The server, bound to 127.0.0.1 (--urls changes that), with the seed beside it.</summary>
         public static WebApplication Criar(string[] args)
         {
@@ -24,7 +27,8 @@ namespace WebApi
             builder.Logging.SetMinimumLevel(LogLevel.Warning);
             builder.Services.ConfigureHttpJsonOptions(o => o.SerializerOptions.PropertyNamingPolicy = null);
             var app = builder.Build();
-            Rotas.Mapear(app, Loja.Carregar(Path.Combine(AppContext.BaseDirectory, "seed.json")));
+            Loja = Loja.Carregar(Path.Combine(AppContext.BaseDirectory, "seed.json"));
+            Rotas.Mapear(app, Loja);
             ChatHub.Mapear(app);
             return app;
         }

@@ -137,10 +137,6 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels
                 var ResponseLogin = await LoginService.PostLoginAsync(IsUsuario.dsEmail, IsUsuario.dsSenha);
                 if (!string.IsNullOrEmpty(ResponseLogin.access_token))
                 {
-                    var _UsuarioBearerToken = await LoginService.GetVerificaConsultor();
-
-                    bool flConsultor = _UsuarioBearerToken.flConsultor;
-
                     // The email is stored in lower case. expires_in is in seconds and becomes an
                     // absolute time: 3600 returned at 10:00 gives 11:00. No event is selected yet.
                     UsuarioServices.SalvarUsuario(new Usuario
@@ -152,9 +148,11 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels
                         expires_in = System.DateTime.Now.AddSeconds(System.Convert.ToInt32(ResponseLogin.expires_in)),
                         idEventoSelecionado = 0,
                         flLogado = true,
-                        flLembrarMe = true,
-                        flConsultor = flConsultor
+                        flLembrarMe = true
                     });
+
+                    // As on login, asked after the token is saved, so this request can use it.
+                    var _UsuarioBearerToken = await LoginService.GetVerificaConsultor();
 
                     UsuarioServices.UsuarioApp.flConsultor = _UsuarioBearerToken.flConsultor;
                     UsuarioServices.SalvarUsuario(UsuarioServices.UsuarioApp);

@@ -233,14 +233,15 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels
 
                         if (IsEventosResponse != null)
                         {
-                            // Only this tab sets the empty flag; the "imperdiveis" branch clears
-                            // it before loading.
+                            // Only this tab sets the empty flag, and a list with events clears
+                            // it; the "imperdiveis" branch clears it before loading.
                             if (IsEventosResponse.Count() == 0)
                             {
                                 IsListaVazia = true;
                             }
                             else
                             {
+                                IsListaVazia = false;
                                 for (int i = 0; i < IsEventosResponse.Count(); i++)
                                 {
                                     // Events under "meuseventos" and the public list get

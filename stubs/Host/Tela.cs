@@ -248,12 +248,20 @@ namespace Host
                 case UriImageSource uri: return uri.Uri?.ToString();
                 case FileImageSource arquivo: return arquivo.File;
                 case StreamImageSource fluxo:
-                    using (var memoria = new MemoryStream())
+                    // As an image loader does, a stream that fails leaves the image empty.
+                    try
                     {
-                        fluxo.Stream(CancellationToken.None).Result.CopyTo(memoria);
-                        var bytes = memoria.ToArray();
-                        var png = bytes.Length > 4 && bytes[1] == 'P' && bytes[2] == 'N' && bytes[3] == 'G';
-                        return $"({bytes.Length} bytes{(png ? ", PNG" : "")})";
+                        using (var memoria = new MemoryStream())
+                        {
+                            fluxo.Stream(CancellationToken.None).Result.CopyTo(memoria);
+                            var bytes = memoria.ToArray();
+                            var png = bytes.Length > 4 && bytes[1] == 'P' && bytes[2] == 'N' && bytes[3] == 'G';
+                            return $"({bytes.Length} bytes{(png ? ", PNG" : "")})";
+                        }
+                    }
+                    catch (Exception)
+                    {
+                        return "(imagem inválida)";
                     }
                 default: return "";
             }

@@ -31,6 +31,8 @@ namespace Host
 
         readonly LacoUi laco = new LacoUi();
         readonly List<Page> cadeia = new List<Page>();
+        readonly System.Runtime.CompilerServices.ConditionalWeakTable<WebView, string> carregadas =
+            new System.Runtime.CompilerServices.ConditionalWeakTable<WebView, string>();
         Page raizAnterior;
         readonly Action<string> escrever;
         Tela tela;
@@ -64,6 +66,8 @@ namespace Host
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", pastaDados);
 
             Device.PlatformServices = new Plataforma(laco);
+            // Animations tick on this phone's loop, also when an earlier phone ran in this process.
+            Ticker.SetDefault(Device.PlatformServices.CreateTicker());
             Device.Info = new InfoAparelho();
             Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.Register<ISystemResourcesProvider, RecursosSistema>();
@@ -172,6 +176,8 @@ namespace Host
                 var atuais = PaginasAtuais();
                 foreach (var pagina in atuais.Concat(raiz?.Navigation.ModalStack ?? new List<Page>()).Concat(PopupNavigation.Instance.PopupStack).Append(raiz).Where(p => p != null))
                     pagina.IsPlatformEnabled = true;
+                foreach (var pagina in atuais.Concat(PopupNavigation.Instance.PopupStack))
+                    CarregarPaginasWeb(pagina);
                 if (atuais.SequenceEqual(cadeia))
                     return;
                 foreach (var saiu in cadeia.Where(p => !atuais.Contains(p)).Reverse().ToList())
@@ -182,6 +188,23 @@ namespace Host
                 foreach (var nova in novas)
                     nova.SendAppearing();
             }
+        }
+
+        /// <summary>
+        /// What a WebView's renderer does with a new address: it navigates there and tells the page
+        /// it did. The host shows the address and fetches nothing.
+        /// </summary>
+        void CarregarPaginasWeb(Element elemento)
+        {
+            if (elemento is WebView web && web.Source is UrlWebViewSource fonte && fonte.Url != null
+                && !(carregadas.TryGetValue(web, out var url) && url == fonte.Url))
+            {
+                carregadas.AddOrUpdate(web, fonte.Url);
+                ((IWebViewController)web).SendNavigating(new WebNavigatingEventArgs(WebNavigationEvent.NewPage, fonte, fonte.Url));
+                ((IWebViewController)web).SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, fonte, fonte.Url, WebNavigationResult.Success));
+            }
+            foreach (var filho in ((IElementController)elemento).LogicalChildren.ToList())
+                CarregarPaginasWeb(filho);
         }
 
         /// <summary>The hardware back button.</summary>

@@ -14,6 +14,7 @@ using System.Threading.Channels;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Hosting;
 
 namespace WebApi
 {
@@ -32,6 +33,13 @@ namespace WebApi
         public static void Mapear(WebApplication app)
         {
             var sr = app.MapGroup("/{prefixo:regex(^(?i)(garvedor|np)$)}/eventos/chatmobile/signalr");
+            // Open connections end when the server stops, so it need not wait for them.
+            app.Lifetime.ApplicationStopping.Register(() =>
+            {
+                foreach (var token in conexoes.Keys.ToList())
+                    if (conexoes.TryRemove(token, out var c))
+                        c.Fim.Cancel();
+            });
 
             sr.MapGet("/negotiate", (HttpContext ctx) =>
             {

@@ -89,6 +89,7 @@ namespace GARVEDOR.MobileApp.Eventos.Tests
 
         public void Dispose()
         {
+            ChatServices.DesconetarNoChat();
             servidor.StopAsync().GetAwaiter().GetResult();
             try { Directory.Delete(Pasta, true); } catch (IOException) { }
         }

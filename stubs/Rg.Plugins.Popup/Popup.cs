@@ -41,6 +41,9 @@ namespace Rg.Plugins.Popup.Pages
         }
 
         public object Animation { get; set; }
+
+        /// <summary>By default the back button closes the popup; a popup returns true to stay.</summary>
+        protected override bool OnBackButtonPressed() => false;
     }
 }
 

@@ -56,14 +56,18 @@ namespace GARVEDOR.MobileApp.Eventos.Tests
             return Tela = Telefone.Tela();
         }
 
-        /// <summary>The number of the first numbered line that holds the text.</summary>
+        /// <summary>
+        /// The number for the text: the mark nearest before it on its line ("abas: [1] Login [2]
+        /// Eventos" gives 2 for "Eventos"), else the first mark after it (a row's button).
+        /// </summary>
         public int N(string texto)
         {
-            var linha = Tela.Split('\n').FirstOrDefault(l => l.Contains(texto) && Regex.IsMatch(l, @"\[\d+\]"));
-            Assert.True(linha != null, $"'{texto}' não está na tela:\n{Tela}");
-            // The mark nearest before the text: "abas: [1] Login [2] Eventos" gives 2 for "Eventos".
-            var marcas = Regex.Matches(linha, @"\[(\d+)\]");
-            var marca = marcas.LastOrDefault(m => m.Index < linha.IndexOf(texto)) ?? marcas.First();
+            var i = Tela.IndexOf(texto, StringComparison.Ordinal);
+            Assert.True(i >= 0, $"'{texto}' não está na tela:\n{Tela}");
+            var inicioLinha = Tela.LastIndexOf('\n', i) + 1;
+            var marcas = Regex.Matches(Tela, @"\[(\d+)\]");
+            var marca = marcas.LastOrDefault(m => m.Index >= inicioLinha && m.Index < i) ?? marcas.FirstOrDefault(m => m.Index > i);
+            Assert.True(marca != null, $"nada para usar perto de '{texto}':\n{Tela}");
             return int.Parse(marca.Groups[1].Value);
         }
 

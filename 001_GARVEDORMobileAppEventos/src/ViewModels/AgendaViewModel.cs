@@ -155,7 +155,8 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels
         {
             get => new Command(async () =>
             {
-                await GetAgendaParticipanteAsync(false);
+                // A skipped or failed reload keeps the items on screen.
+                IsAgendaItems = await GetAgendaParticipanteAsync(false) ?? IsAgendaItems;
             });
         }
 

@@ -20,7 +20,7 @@ namespace GARVEDOR.MobileApp.Eventos.Views
         {
             InitializeComponent();
 
-            BindingContext = new MaterialViewModel(p_Material, idMaterial);    
+            BindingContext = new MaterialViewModel(p_Material, p_idMaterial);
 
             if (p_idMaterial == 0)
             {

@@ -64,7 +64,7 @@ namespace WebApi
             sr.MapMethods("/reconnect", new[] { "GET", "POST" }, Conectar);
             sr.MapGet("/start", () => Results.Json(new { Response = "started" }));
             sr.MapGet("/ping", () => Results.Json(new { Response = "pong" }));
-            sr.MapPost("/send", Enviar);
+            sr.MapPost("/send", (Func<HttpContext, Task<IResult>>)Enviar);
             sr.MapPost("/poll", Sondar);
             sr.MapPost("/abort", (HttpContext ctx) =>
             {
@@ -162,7 +162,9 @@ namespace WebApi
             var c = DaRequisicao(ctx);
             if (c == null)
                 return Results.BadRequest();
-            var form = await ctx.Request.ReadFormAsync();
+            // The body is "data=<invocation JSON>", url-encoded; this client sends no Content-Type.
+            using var leitor = new System.IO.StreamReader(ctx.Request.Body);
+            var form = Microsoft.AspNetCore.WebUtilities.QueryHelpers.ParseQuery(await leitor.ReadToEndAsync());
             using var chamada = JsonDocument.Parse(form["data"].ToString());
             var raiz = chamada.RootElement;
             var id = raiz.GetProperty("I").ToString();

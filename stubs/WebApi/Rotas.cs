@@ -684,8 +684,8 @@ namespace WebApi
                 Json(Pagina(Busca(loja.amizades.Where(a => a.dtAceite == null && Loja.Igual(a.dsEmail, eu.dsEmail)).Select(a => a.dsEmailAmigo), ctx), ctx)
                     .Select(u => AmigoDto(u.dsEmail, false)).ToList())));
 
-            // Removes, refuses or cancels (flRemovido "Sim"), accepts a request received, or makes a
-            // friend at once by passport QR: true when the store changed.
+            // Removes, refuses or cancels (flRemovido "Sim"), accepts a request (received, or either
+            // way when scanned), or makes a friend at once by passport QR: true when the store changed.
             api.MapPost("/api/FeedAmizade/Post", SeguroCorpo<AmizadePost>((ctx, eu, a) =>
             {
                 if (a == null || (!Loja.Igual(a.dsEmailParticipante, eu.dsEmail) && !Loja.Igual(a.dsEmailParticipanteAmigo, eu.dsEmail)))
@@ -700,8 +700,6 @@ namespace WebApi
                     return Json(false);
                 if (existente != null)
                 {
-                    if (!Loja.Igual(existente.dsEmailAmigo, eu.dsEmail))
-                        return Json(false);
                     existente.dtAceite = DateTime.Now;
                     return Json(true);
                 }

@@ -56,6 +56,13 @@ namespace GARVEDOR.MobileApp.Eventos.Tests
             return Tela = Telefone.Tela();
         }
 
+        /// <summary>Lets the app's pending work run (replies, live messages) and reads the screen.</summary>
+        public string Esperar()
+        {
+            Telefone.Esperar();
+            return Tela = Telefone.Tela();
+        }
+
         /// <summary>
         /// The number for the text: the mark nearest before it on its line ("abas: [1] Login [2]
         /// Eventos" gives 2 for "Eventos"), else the first mark after it (a row's button).

@@ -71,9 +71,7 @@ namespace GARVEDOR.MobileApp.Eventos.Feed
                         }
                     }
 
-                    // return the items that need to be added
-                    ItemsFeed.AddRange(Feeds);
-                    
+                    // return the items that need to be added: LoadMoreAsync adds them
                     return Feeds;
                 }
             };

@@ -184,6 +184,8 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels
 					// Assigning a new collection raises one property change, so the view rebinds
 					// once and does not react to each added item.
 					ListMessages = listMessages;
+					// Live messages from ChatServices go to the collection now on screen.
+					ChatServices.ListMessages = ListMessages;
 				}
 			}
 			catch

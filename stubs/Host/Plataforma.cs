@@ -87,7 +87,7 @@ namespace Host
 
         /// <summary>
         /// Runs the app's work on this thread until it has settled: nothing queued, no async void
-        /// method still running and no timer due within a second and a half; or until the person
+        /// method still running and no timer due within half a second; or until the person
         /// is asked something (esperandoPessoa), or the time limit passes.
         /// </summary>
         public void Rodar(Func<bool> esperandoPessoa, TimeSpan limite, Action inicio = null)
@@ -120,7 +120,7 @@ namespace Host
                         else
                         {
                             bool ocupado = Volatile.Read(ref operacoes) > 0
-                                || temporizadores.Any(t => t.Proximo <= agora.AddSeconds(1.5));
+                                || temporizadores.Any(t => t.Proximo <= agora.AddSeconds(0.5));
                             if (!ocupado || esperandoPessoa() || agora > fim)
                                 return;
                             var espera = temporizadores.Count == 0 ? 50 : Math.Max(1, Math.Min(50, (int)(temporizadores.Min(t => t.Proximo) - agora).TotalMilliseconds));

@@ -26,7 +26,7 @@ namespace Host
         {
             public Action Tocar;
             public Action<string> Digitar;
-            public Action<string> Escolher;
+            public Func<string, Action> Escolher;
             public Action Alternar;
             public Action Selecionar;
             public Action Pressionar;
@@ -106,7 +106,7 @@ namespace Host
             {
                 case "tap": acao = alvo.Tocar; break;
                 case "type": acao = alvo.Digitar == null ? null : (Action)(() => alvo.Digitar(valor)); break;
-                case "pick": acao = alvo.Escolher == null ? null : (Action)(() => alvo.Escolher(valor)); break;
+                case "pick": acao = alvo.Escolher?.Invoke(valor); break;
                 case "toggle": acao = alvo.Alternar; break;
                 case "item": acao = alvo.Selecionar; break;
                 case "long": acao = alvo.Pressionar; break;
@@ -196,7 +196,7 @@ namespace Host
                     Linha(nivel, Numerar(new Alvo { Alternar = () => chave.IsToggled = !chave.IsToggled }) + (chave.IsToggled ? "[x]" : "[ ]"));
                     break;
                 case Picker picker:
-                    Linha(nivel, Numerar(new Alvo { Escolher = v => picker.SelectedIndex = int.TryParse(v, out var i) ? i - 1 : picker.Items.IndexOf(v) })
+                    Linha(nivel, Numerar(new Alvo { Escolher = v => { var i = Opcao(picker, v); return () => picker.SelectedIndex = i; } })
                         + $"escolha '{picker.Title}': {picker.SelectedItem} (opções: {string.Join(" | ", picker.Items)})");
                     break;
                 case DatePicker data:
@@ -239,6 +239,15 @@ namespace Host
                         Elemento(filho, nivel);
                     break;
             }
+        }
+
+        /// <summary>The index of the item named, or numbered from 1; an item the picker lacks is refused.</summary>
+        static int Opcao(Picker picker, string valor)
+        {
+            var i = int.TryParse(valor, out var n) ? n - 1 : picker.Items.IndexOf(valor);
+            if (i < 0 || i >= picker.Items.Count)
+                throw new ArgumentException($"'{valor}' não está entre as opções");
+            return i;
         }
 
         string Fonte(ImageSource fonte)

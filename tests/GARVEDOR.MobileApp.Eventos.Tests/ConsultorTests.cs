@@ -32,6 +32,9 @@ namespace GARVEDOR.MobileApp.Eventos.Tests
         public void Leitura_agendamento_mostra_o_participante_e_agenda_o_contato()
         {
             using var c = ComoConsultora();
+            c.Tocar("Leitura Agendamento");
+            Assert.Contains("== ConsultorView", c.Tela);
+            Assert.DoesNotContain("== alerta", c.Tela);
             c.Respostas.Enqueue("QR-NINGUEM");
             c.Tocar("Leitura Agendamento");
             Assert.Contains("Participante Não Encontrado !", c.Tela);

@@ -147,5 +147,30 @@ namespace GARVEDOR.MobileApp.Eventos.Tests
             c.Tocar("(Ok)");
             Assert.Contains("== LoginView", c.Tela);
         }
+    
+        [Fact]
+        public void Celular_do_cadastro_segue_a_mascara_e_corta_o_excesso()
+        {
+            using var c = new Celular();
+            c.Tocar("Cadastre-se");
+            c.Tocar("(Ok)");
+            c.Digitar("(00)00000-0000", "4599999000012");
+            Assert.Contains("campo '(00)00000-0000': (45)99999-0000\n", c.Tela.Replace("\r", ""));
+        }
+
+        [Fact]
+        public void Chamada_segura_com_token_vencido_renova_antes_de_enviar()
+        {
+            using var c = new Celular();
+            c.EntrarNoEvento("ana@exemplo.com", "ana123", "Foz do Iguaçu");
+            var usuario = GARVEDOR.MobileApp.Eventos.Services.UsuarioServices.UsuarioApp;
+            var antigo = usuario.access_token;
+            WebApi.Servidor.Loja.tokens.Remove(antigo);
+            usuario.expires_in = DateTime.Now.AddSeconds(-1);
+            c.Tocar("Agenda");
+            Assert.Contains("Oficina De Planejamento", c.Tela);
+            Assert.NotEqual(antigo, GARVEDOR.MobileApp.Eventos.Services.UsuarioServices.UsuarioApp.access_token);
+            Assert.Equal(GARVEDOR.MobileApp.Eventos.Services.UsuarioServices.UsuarioApp.access_token, Salvo(c).access_token);
+        }
     }
 }

@@ -121,6 +121,13 @@ namespace GARVEDOR.MobileApp.Eventos.Tests
             c.Tocar("times");
             Assert.DoesNotContain("revisar metas", c.Tela);
             Assert.DoesNotContain(loja.anotacoes, a => a.idAnotacaoMaterial == nova.idAnotacaoMaterial);
+
+            // A note never saved leaves the list without asking the server.
+            c.Tocar("Nova Anotação");
+            Assert.Equal(2, c.Tela.Split('\n').Count(l => l.Contains("(toque) times")));
+            c.Tocar("times");
+            Assert.Single(c.Tela.Split('\n'), l => l.Contains("(toque) times"));
+            Assert.Single(loja.anotacoes);
         }
 
         [Fact]
@@ -181,6 +188,18 @@ namespace GARVEDOR.MobileApp.Eventos.Tests
             c.Fazer("back");
             c.Tocar("GameGov");
             Assert.Contains("página: https://gamification.example/", c.Tela);
+        }
+    
+        [Fact]
+        public void Download_que_falha_nao_compartilha_nada()
+        {
+            using var c = NoCongresso();
+            WebApi.Servidor.Loja.arquivos.Remove("apostila-planejamento.pdf");
+            c.Tocar("Materiais");
+            c.Fazer($"tap {c.N("Oficina De Planejamento")}");
+            c.Fazer($"tap {c.N("(download)")}");
+            Assert.DoesNotContain(c.Saida, s => s.StartsWith(">> compartilhar"));
+            Assert.False(File.Exists(Path.Combine(c.Pasta, "Downloads", "Material2.pdf")));
         }
     }
 }

@@ -232,6 +232,14 @@ namespace GARVEDOR.MobileApp.Eventos.Tests
             Assert.True(recebidas.TryTake(out var chegou, 5000));
             Assert.Equal("ana@exemplo.com: Oi Bruno!", chegou);
 
+            // A live message from another friend is not the open chat's.
+            using (var davi = new HubConnection(c.Api.TrimEnd('/') + "/np/eventos/chatmobile"))
+            {
+                davi.Headers.Add("dsEmail", "davi@exemplo.com");
+                var hubDavi = davi.CreateHubProxy("ChatHub");
+                davi.Start().Wait();
+                hubDavi.Invoke("SendChatMessage", "ana@exemplo.com", "Oi, sou o Davi").Wait();
+            }
             hub.Invoke("SendChatMessage", "ana@exemplo.com", "Olá Ana, ao vivo").Wait();
             for (int i = 0; i < 50 && !c.Tela.Contains("Olá Ana, ao vivo"); i++)
             {
@@ -239,6 +247,7 @@ namespace GARVEDOR.MobileApp.Eventos.Tests
                 c.Esperar();
             }
             Assert.Contains("Olá Ana, ao vivo", c.Tela);
+            Assert.DoesNotContain("Oi, sou o Davi", c.Tela);
 
             c.Fazer($"long {c.N("Oi Bruno!")}");
             c.Tocar("Copiar");

@@ -18,7 +18,7 @@ namespace Host
     public class Telefone
     {
         public const string Ajuda =
-            "comandos: tap N | type N <texto> | pick N <item> | toggle N | item N | long N | refresh N | more N | tab N | back | rede on|off | quit";
+            "comandos: tap N | type N <texto> | pick N <item> | toggle N | item N | long N | refresh N | more N | tab N | back | rede on|off | quit (linha vazia: atualiza a tela)";
 
         /// <summary>A DisplayAlert or DisplayActionSheet waiting for the person's answer.</summary>
         public class Dialogo
@@ -112,7 +112,10 @@ namespace Host
         {
             var partes = comando.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
             if (partes.Length == 0)
+            {
+                Esperar();
                 return;
+            }
             var verbo = partes[0].ToLowerInvariant();
             if (verbo == "back")
             {

@@ -225,6 +225,12 @@ namespace GARVEDOR.MobileApp.Eventos.Tests
             c.Fazer($"refresh {c.N("lista")}");
             Assert.Contains("Mensagem 1 ", c.Tela);
 
+            // The app connected to the hub when the feed opened; a slow machine may still be at it.
+            for (int i = 0; i < 50 && GARVEDOR.MobileApp.Eventos.Services.ChatServices.Connection.State != ConnectionState.Connected; i++)
+            {
+                System.Threading.Thread.Sleep(100);
+                c.Esperar();
+            }
             c.Digitar("Digite aqui sua mensagem", "Oi Bruno!");
             c.Tocar("ic_send.png");
             Assert.Contains("Oi Bruno!", c.Tela);

@@ -150,13 +150,8 @@ namespace Acr.UserDialogs
         public string Message { get; }
         public TimeSpan Duration { get; set; } = TimeSpan.FromSeconds(2.5);
         public ToastPosition Position { get; set; } = ToastPosition.Bottom;
-        public System.Drawing.Color? BackgroundColor { get; set; }
-
-        public ToastConfig SetBackgroundColor(System.Drawing.Color color)
-        {
-            BackgroundColor = color;
-            return this;
-        }
+        /// <summary>The console shows no colours.</summary>
+        public ToastConfig SetBackgroundColor(System.Drawing.Color color) => this;
     }
 
     public class UserDialogs

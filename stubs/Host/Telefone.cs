@@ -139,8 +139,6 @@ namespace Host
         /// <summary>Runs the app's pending work (timers, replies that arrived) until it settles.</summary>
         public void Esperar() => laco.Rodar(() => Dialogos.Count > 0, Limite);
 
-        internal void Escrever(string texto) => escrever(texto);
-
         /// <summary>
         /// The pages on screen, from MainPage or the top modal page down through the current page
         /// of each NavigationPage and TabbedPage.

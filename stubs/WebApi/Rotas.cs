@@ -88,8 +88,6 @@ namespace WebApi
 
         static bool Inscrito(Usuario u, int idEvento) => u.eventos.Contains(idEvento);
 
-        static object Foto(Usuario u) => u?.urlFoto;
-
         static object EventoDto(Evento e) => new
         {
             e.idEvento, e.nmEvento, e.dsEvento, e.urlLogo, e.lnkSite, e.dsLocal,
@@ -520,7 +518,7 @@ namespace WebApi
             var autor = loja.UsuarioPorEmail(p.dsEmail);
             return new
             {
-                p.idFeed, p.idEvento, dsEmailParticipante = p.dsEmail, nmParticipante = autor?.nmUsuario, urlFotoParticipante = Foto(autor),
+                p.idFeed, p.idEvento, dsEmailParticipante = p.dsEmail, nmParticipante = autor?.nmUsuario, urlFotoParticipante = autor?.urlFoto,
                 flTemTexto = !string.IsNullOrEmpty(p.dsPublicacao), p.dsPublicacao, p.nmFoto,
                 urlFoto = p.fotoBase64 == null ? null : Url(ctx, $"/arquivos/feed/{p.idFeed}"), flTemFoto = p.fotoBase64 != null,
                 p.dtPublicacao,
@@ -536,7 +534,7 @@ namespace WebApi
             return new
             {
                 c.idFeedComentario, c.idFeed, dsEmailParticipante = c.dsEmail, c.dsComentario, flRemovido, c.dtComentario,
-                c.dtUltimaAlteracao, nmUsuario = autor?.nmUsuario, urlFotoParticipante = Foto(autor), flEditado = c.dtUltimaAlteracao != null,
+                c.dtUltimaAlteracao, nmUsuario = autor?.nmUsuario, urlFotoParticipante = autor?.urlFoto, flEditado = c.dtUltimaAlteracao != null,
             };
         }
 
@@ -614,7 +612,8 @@ namespace WebApi
 
             api.MapGet("/api/FeedCurtida/Get/{idEvento:int}/{idFeed:int}", Seguro((ctx, eu) => Json(loja.curtidas
                 .Where(c => c.idFeed == Int(ctx, "idFeed"))
-                .Select(c => new { c.idFeedCurtida, c.idFeed, nmUsuario = loja.UsuarioPorEmail(c.dsEmail)?.nmUsuario, urlFotoParticipante = Foto(loja.UsuarioPorEmail(c.dsEmail)) })
+                .Select(c => (curtida: c, autor: loja.UsuarioPorEmail(c.dsEmail)))
+                .Select(x => new { x.curtida.idFeedCurtida, x.curtida.idFeed, nmUsuario = x.autor?.nmUsuario, urlFotoParticipante = x.autor?.urlFoto })
                 .ToList())));
 
             api.MapGet("/api/FeedComentario/Get/{idEvento:int}/{idFeed:int}", Seguro((ctx, eu) => Json(loja.comentarios

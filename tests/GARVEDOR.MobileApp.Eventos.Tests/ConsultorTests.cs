@@ -64,13 +64,18 @@ namespace GARVEDOR.MobileApp.Eventos.Tests
         {
             using var c = ComoConsultora();
             c.Tocar("Presença Pontual");
+            c.Fazer($"pick {c.N("Selecione o Evento")} Seminário de Inovação");
+            c.Fazer($"pick {c.N("Selecione o Evento")} Fórum de Educação");
+            Assert.DoesNotContain("Data Voucher", c.Tela);
+            c.Respostas.Enqueue("QR-ANA");
+            c.Tocar("(câmera lendo QR code)");
+            Assert.Contains("Não Foi Possível Confirmar a Presença Deste Participante - ANA SILVA", c.Tela);
+            c.Tocar("(Ok)");
+            Assert.DoesNotContain(Loja.presencas, p => p.idVoucher == 4);
+
             c.Fazer($"pick {c.N("Selecione o Evento")} Congresso de Gestão Pública");
             c.Fazer($"pick {c.N("Selecione o Voucher")} Oficina de Planejamento");
             Assert.Contains($"Data Voucher: {DateTime.Today.AddDays(-2):dd/MM/yyyy}", c.Tela);
-            c.Respostas.Enqueue("QR-DAVI");
-            c.Tocar("(câmera lendo QR code)");
-            Assert.Contains("Não Foi Possível Confirmar a Presença Deste Participante - DAVI ROCHA", c.Tela);
-            c.Tocar("(Ok)");
 
             c.Respostas.Enqueue("QR-ANA");
             c.Tocar("(câmera lendo QR code)");

@@ -33,6 +33,9 @@ namespace GARVEDOR.MobileApp.Eventos.Tests
             Assert.Equal(1, Contar(c.Tela, "Que evento incrível!"));
             Assert.Equal(1, Contar(c.Tela, "Até o próximo congresso!"));
             Assert.Equal(12, Contar(c.Tela, "Curtidas"));
+            c.Fazer($"refresh {c.N("lista")}");
+            Assert.Equal(0, Contar(c.Tela, "Que evento incrível!"));
+            Assert.Equal(1, Contar(c.Tela, "Até o próximo congresso!"));
 
             c.Tocar("imagem: " + c.Api.TrimEnd('/') + "/arquivos/feed/11");
             Assert.Contains($">> foto: {c.Api.TrimEnd('/')}/arquivos/feed/11 Fotos do evento em breve.", c.Saida);
@@ -41,7 +44,10 @@ namespace GARVEDOR.MobileApp.Eventos.Tests
         [Fact]
         public void Publicar_texto_ou_foto_da_galeria_e_a_publicacao_aparece_no_feed()
         {
-            using var c = NoFeed();
+            using var c = new Celular();
+            c.EntrarNoEvento("ana@exemplo.com", "ana123", "Cascavel");
+            c.Tocar("Feed");
+            Assert.Contains("Publique a primeira foto do Feed !", c.Tela);
             c.Tocar("NOVA PUBLICAÇÃO");
             c.Tocar("(PUBLICAR)");
             Assert.Contains("Para fazer uma postagem você precisa escrever algo ou publicar uma foto.", c.Tela);
@@ -49,6 +55,8 @@ namespace GARVEDOR.MobileApp.Eventos.Tests
             c.Digitar("Digite o texto", "Bom dia, congresso!");
             c.Tocar("(PUBLICAR)");
             Assert.Contains("== FrmFeed", c.Tela);
+            Assert.Contains("Bom dia, congresso!", c.Tela);
+            Assert.DoesNotContain("Publique a primeira foto do Feed !", c.Tela);
             Assert.Equal("Bom dia, congresso!", Loja.posts.Last().dsPublicacao);
 
             var foto = System.IO.Path.Combine(c.Pasta, "foto.jpg");
@@ -62,10 +70,7 @@ namespace GARVEDOR.MobileApp.Eventos.Tests
             Assert.Equal("foto.jpg", post.nmFoto);
             Assert.Equal(new byte[] { 0xFF, 0xD8, 1, 2, 3 }, Convert.FromBase64String(post.fotoBase64));
 
-            c.Fazer("back");
-            c.Tocar("Feed");
-            Assert.True(c.Tela.IndexOf("Bom dia, congresso!") < c.Tela.IndexOf("Até o próximo congresso!"));
-            Assert.Contains($"/arquivos/feed/{post.idFeed}", c.Tela);
+            Assert.True(c.Tela.IndexOf($"/arquivos/feed/{post.idFeed}") < c.Tela.IndexOf("Bom dia, congresso!"));
         }
 
         [Fact]
@@ -98,6 +103,11 @@ namespace GARVEDOR.MobileApp.Eventos.Tests
             c.Digitar("Escreva um comentário", "Também acho!");
             c.Tocar("ic_send.png");
             Assert.Contains("ANA SILVA | Também acho!", c.Tela);
+            c.Fazer($"long {c.N("Também acho!")}");
+            c.Tocar("Apagar");
+            Assert.DoesNotContain("Também acho!", c.Tela);
+            c.Digitar("Escreva um comentário", "Também acho!");
+            c.Tocar("ic_send.png");
             c.Fazer("back");
             Assert.Contains("2 Comentários", c.Tela);
 

@@ -133,6 +133,7 @@ namespace GARVEDOR.MobileApp.Eventos.Feed
                 }
 
                 ItemsFeed.AddRange(Feed);
+                IsFeedVazio = Feed.Count == 0;
             }
             catch
             {
@@ -180,7 +181,8 @@ namespace GARVEDOR.MobileApp.Eventos.Feed
             get => new Command(() =>
             {
                 IsRefreshingFeed = true;
-
+                ItemsFeed.Clear();
+                InicializaFeed();
                 IsRefreshingFeed = false;
             });
         }

@@ -48,9 +48,7 @@ namespace GARVEDOR.MobileApp.Eventos.Renderers
                 return;
             foreach (var item in ItemsSource)
             {
-                var template = ItemTemplate is DataTemplateSelector seletor ? seletor.SelectTemplate(item, this) : ItemTemplate;
-                var conteudo = template.CreateContent();
-                var filho = conteudo is ViewCell celula ? celula.View : (View)conteudo;
+                var filho = (View)ItemTemplate.CreateContent();
                 filho.BindingContext = item;
                 Children.Add(filho);
             }

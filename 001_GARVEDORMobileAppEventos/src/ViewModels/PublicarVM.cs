@@ -265,6 +265,7 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels
                             // The second pop removes one more popup beneath the success popup.
                             await PopupNavigation.Instance.PopAsync(true);
                             IsPublicando = false;
+                            IsFeedVM.RefreshFeed.Execute(null);
                         }
                         else
                         {

@@ -7,6 +7,7 @@ using Xamarin.Forms.Xaml;
 
 namespace GARVEDOR.MobileApp.Eventos.Views
 {
+    [XamlFilePath("Views\\Feed\\FrmAmigos.xaml")]
     public partial class FrmAmigos : ContentPage
     {
         #region ::Templates::

@@ -82,6 +82,7 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels.Feed
                     {
                         IsComentario = "";
                         IsListComentarios.Add(retorno);
+                        retorno.ComentariosVM = this;
                         // Keeps the counter on the previous screen in step without reloading it.
                         IsTelaAnterior.nrComentarios = IsTelaAnterior.nrComentarios + 1;
                     }

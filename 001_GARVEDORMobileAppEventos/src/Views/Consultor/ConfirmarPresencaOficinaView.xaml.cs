@@ -164,7 +164,7 @@ namespace GARVEDOR.MobileApp.Eventos.Views.Consultor
 			{
 				// Clearing PickerVouchers also raises this handler; when the list is empty, the
 				// voucher id and type are reset to 0 and "".
-				if (ViewModel.IsVouchers.Count() > 0)
+				if (PickerVouchers.Items.Count > 0)
 				{
 					// The voucher is matched by its title, so duplicate titles resolve to the
 					// first match.

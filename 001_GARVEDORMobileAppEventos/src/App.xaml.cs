@@ -4,6 +4,7 @@ using GARVEDOR.MobileApp.Eventos.Views;
 using Plugin.DeviceOrientation;
 using Plugin.DeviceOrientation.Abstractions;
 using System.Globalization;
+using System.Linq;
 using System.Threading;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -19,6 +20,11 @@ namespace GARVEDOR.MobileApp.Eventos
     public App()
     {
       InitializeComponent();
+      // The pages built in code cast these fonts to string, so each one given per platform is
+      // kept as this platform's name.
+      foreach (var chave in Resources.Keys.ToList())
+        if (Resources[chave] is OnPlatform<string> fonte)
+          Resources[chave] = (string)fonte;
       // Lock to portrait before the first page is shown, so the splash never lays out in
       // landscape.
       CrossDeviceOrientation.Current.LockOrientation(DeviceOrientations.Portrait);

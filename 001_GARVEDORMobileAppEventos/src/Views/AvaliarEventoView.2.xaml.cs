@@ -57,18 +57,18 @@ namespace GARVEDOR.MobileApp.Eventos.Views
 
         /// <summary>
         /// Page resources win over application resources; returns null when neither has the key,
-        /// leaving the default font. A font given per platform is read as this platform's name.
+        /// leaving the default font.
         /// </summary>
         private object FindResource(string key)
         {
             if (Resources != null && Resources.TryGetValue(key, out var value))
             {
-                return value is OnPlatform<string> fonte ? (string)fonte : value;
+                return value;
             }
 
             if (Application.Current?.Resources != null && Application.Current.Resources.TryGetValue(key, out value))
             {
-                return value is OnPlatform<string> fonteApp ? (string)fonteApp : value;
+                return value;
             }
 
             return null;

@@ -99,15 +99,15 @@ namespace GARVEDOR.MobileApp.Eventos.Views
         /// <summary>
         /// Looks up the page's own resources first, then the application's, so a key defined on
         /// this page takes precedence; a key found in neither throws KeyNotFoundException instead
-        /// of returning null. A font given per platform is read as this platform's name.
+        /// of returning null.
         /// </summary>
         private object ObterRecurso(string chave)
         {
             object valor;
             if (Resources != null && Resources.TryGetValue(chave, out valor))
-                return valor is OnPlatform<string> fonte ? (string)fonte : valor;
+                return valor;
             if (Xamarin.Forms.Application.Current != null && Xamarin.Forms.Application.Current.Resources.TryGetValue(chave, out valor))
-                return valor is OnPlatform<string> fonteApp ? (string)fonteApp : valor;
+                return valor;
             throw new KeyNotFoundException(chave);
         }
     }

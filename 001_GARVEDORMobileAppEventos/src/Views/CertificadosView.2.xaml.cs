@@ -226,13 +226,11 @@ namespace GARVEDOR.MobileApp.Eventos.Views
 
         /// <summary>
         /// Looks up application-wide resources, so they must exist before this page is created. A
-        /// missing key or a value of another type throws here; a font given per platform is read as
-        /// this platform's name.
+        /// missing key or a value of another type throws here.
         /// </summary>
         private static T Recurso<T>(string chave)
         {
-            var valor = Application.Current.Resources[chave];
-            return (T)(valor is OnPlatform<string> fonte ? (string)fonte : valor);
+            return (T)Application.Current.Resources[chave];
         }
     }
 }

@@ -14,13 +14,13 @@ namespace GARVEDOR.MobileApp.Eventos.Views
         /// <summary>
         /// This checks the page's own resources first and then falls back to the application's. A
         /// key found in neither throws from the indexer, and a value of the wrong type makes the
-        /// cast throw. A font given per platform is read as this platform's name.
+        /// cast throw.
         /// </summary>
         private T GetResource<T>(string key)
         {
-            if (!(Resources != null && Resources.TryGetValue(key, out var value)))
-                value = Application.Current.Resources[key];
-            return (T)(value is OnPlatform<string> fonte ? (string)fonte : value);
+            if (Resources != null && Resources.TryGetValue(key, out var value))
+                return (T)value;
+            return (T)Application.Current.Resources[key];
         }
 
         /// <summary>

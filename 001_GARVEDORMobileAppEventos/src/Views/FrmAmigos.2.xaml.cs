@@ -181,14 +181,13 @@ namespace GARVEDOR.MobileApp.Eventos.Views
 
         /// <summary>
         /// Looks the key up in the page's own resources first, then in the application's. A missing
-        /// key in both throws, and a value of another type fails the cast. A font given per platform
-        /// is read as this platform's name.
+        /// key in both throws, and a value of another type fails the cast.
         /// </summary>
         private T Recurso<T>(string chave)
         {
-            if (!(Resources != null && Resources.TryGetValue(chave, out var valor)))
-                valor = Application.Current.Resources[chave];
-            return (T)(valor is OnPlatform<string> fonte ? (string)fonte : valor);
+            if (Resources != null && Resources.TryGetValue(chave, out var valor))
+                return (T)valor;
+            return (T)Application.Current.Resources[chave];
         }
     }
 }

@@ -22,7 +22,8 @@ namespace GARVEDOR.MobileApp.Eventos.Views.Consultor
                     Padding = new Thickness(10)
                 };
 
-                // A null lookup leaves FontFamily at the platform default.
+                // A null lookup leaves FontFamily at the platform default; a non-string resource
+                // makes the cast throw.
                 var label = new Label
                 {
                     FontSize = 14,
@@ -43,11 +44,11 @@ namespace GARVEDOR.MobileApp.Eventos.Views.Consultor
         private object BuscarRecurso(string chave)
         {
             if (Resources != null && Resources.TryGetValue(chave, out var valor))
-                return valor is OnPlatform<string> fonte ? (string)fonte : valor;
+                return valor;
 
             if (Application.Current != null && Application.Current.Resources != null
                 && Application.Current.Resources.TryGetValue(chave, out valor))
-                return valor is OnPlatform<string> fonteApp ? (string)fonteApp : valor;
+                return valor;
 
             return null;
         }

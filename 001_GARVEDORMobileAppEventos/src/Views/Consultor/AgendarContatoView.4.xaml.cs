@@ -11,6 +11,7 @@ namespace GARVEDOR.MobileApp.Eventos.Views.Consultor
             Label moduloLabel = new Label { };
             moduloLabel.SetBinding(Label.TextProperty, new Binding() { Path = "nmModulo" });
             moduloLabel.FontSize = 15;
+            // The cast fails at runtime if the resource is not a string.
             moduloLabel.FontFamily = (string)FindStaticResource("OpenSansRegularFont");
             root.Children.Add(moduloLabel);
 
@@ -37,14 +38,13 @@ namespace GARVEDOR.MobileApp.Eventos.Views.Consultor
         /// <summary>
         /// Looks up the page's own resources first, then falls back to the application-wide
         /// dictionary, so a page entry with the same key overrides the app one. A key found in
-        /// neither throws KeyNotFoundException from the indexer. A font given per platform is read
-        /// as this platform's name.
+        /// neither throws KeyNotFoundException from the indexer.
         /// </summary>
         private object FindStaticResource(string key)
         {
-            if (!(Resources != null && Resources.TryGetValue(key, out var value)))
-                value = Application.Current.Resources[key];
-            return value is OnPlatform<string> fonte ? (string)fonte : value;
+            if (Resources != null && Resources.TryGetValue(key, out var value))
+                return value;
+            return Application.Current.Resources[key];
         }
     }
 }

@@ -97,7 +97,7 @@ namespace Host
             raizAnterior = null;
             Dialogos.Clear();
 
-            laco.Rodar(() => Dialogos.Count > 0, Limite, () => new App());
+            Rodar(() => new App());
         }
 
         /// <summary>The screen as text, numbering what can be used.</summary>
@@ -119,7 +119,7 @@ namespace Host
             var verbo = partes[0].ToLowerInvariant();
             if (verbo == "back")
             {
-                laco.Rodar(() => Dialogos.Count > 0, Limite, Voltar);
+                Rodar(Voltar);
                 return;
             }
             if (verbo == "rede" && partes.Length > 1)
@@ -133,11 +133,14 @@ namespace Host
                 throw new ArgumentException("veja a tela antes de usar um número");
             var acao = tela.Acao(verbo, numero, partes.Length > 2 ? partes[2] : "");
             tela = null;
-            laco.Rodar(() => Dialogos.Count > 0, Limite, acao);
+            Rodar(acao);
         }
 
         /// <summary>Runs the app's pending work (timers, replies that arrived) until it settles.</summary>
-        public void Esperar() => laco.Rodar(() => Dialogos.Count > 0, Limite);
+        public void Esperar() => Rodar();
+
+        /// <summary>Runs the action on the app's loop, then its work, until it settles or a dialog waits.</summary>
+        void Rodar(Action inicio = null) => laco.Rodar(() => Dialogos.Count > 0, Limite, inicio);
 
         /// <summary>
         /// The pages on screen, from MainPage or the top modal page down through the current page

@@ -25,6 +25,15 @@ namespace WebApi
             public string Email;
             public readonly Channel<string> Fila = Channel.CreateUnbounded<string>();
             public readonly CancellationTokenSource Fim = new CancellationTokenSource();
+
+            /// <summary>The invocations queued for this connection, taken off the queue.</summary>
+            public List<string> Tirar()
+            {
+                var lidas = new List<string>();
+                while (Fila.Reader.TryRead(out var m))
+                    lidas.Add(m);
+                return lidas;
+            }
         }
 
         static readonly ConcurrentDictionary<string, Conexao> conexoes = new ConcurrentDictionary<string, Conexao>();
@@ -122,10 +131,7 @@ namespace WebApi
                         await Evento("{}");
                         continue;
                     }
-                    var lidas = new List<string>();
-                    while (c.Fila.Reader.TryRead(out var m))
-                        lidas.Add(m);
-                    await Evento(Resposta(lidas));
+                    await Evento(Resposta(c.Tirar()));
                 }
             }
             catch (OperationCanceledException)
@@ -143,18 +149,15 @@ namespace WebApi
             }
             using var espera = CancellationTokenSource.CreateLinkedTokenSource(ctx.RequestAborted, c.Fim.Token);
             espera.CancelAfter(TimeSpan.FromSeconds(20));
-            var lidas = new List<string>();
             try
             {
                 await c.Fila.Reader.WaitToReadAsync(espera.Token);
-                while (c.Fila.Reader.TryRead(out var m))
-                    lidas.Add(m);
             }
             catch (OperationCanceledException)
             {
             }
             ctx.Response.ContentType = "application/json";
-            await ctx.Response.WriteAsync(Resposta(lidas));
+            await ctx.Response.WriteAsync(Resposta(c.Tirar()));
         }
 
         static async Task<IResult> Enviar(HttpContext ctx)
@@ -174,7 +177,7 @@ namespace WebApi
             if (!string.Equals(hub, "ChatHub", StringComparison.OrdinalIgnoreCase) || !string.Equals(metodo, "SendChatMessage", StringComparison.OrdinalIgnoreCase) || args.Count != 2)
                 return Results.Json(new { I = id, E = $"'{metodo}' method could not be resolved." });
             var recebe = JsonSerializer.Serialize(new { H = "ChatHub", M = "RecebeMensagem", A = new[] { c.Email, args[1] } });
-            foreach (var amigo in conexoes.Values.Where(x => string.Equals(x.Email, args[0], StringComparison.OrdinalIgnoreCase)))
+            foreach (var amigo in conexoes.Values.Where(x => Loja.Igual(x.Email, args[0])))
                 amigo.Fila.Writer.TryWrite(recebe);
             return Results.Json(new { I = id });
         }

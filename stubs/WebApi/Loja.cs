@@ -296,7 +296,7 @@ namespace WebApi
         public int ProximoId<T>(IEnumerable<T> itens, Func<T, int> id) => itens.Select(id).DefaultIfEmpty(0).Max() + 1;
 
         public Usuario UsuarioPorEmail(string email) =>
-            usuarios.FirstOrDefault(u => string.Equals(u.dsEmail, email?.Trim(), StringComparison.OrdinalIgnoreCase));
+            usuarios.FirstOrDefault(u => Igual(u.dsEmail, email?.Trim()));
 
         public bool SaoAmigos(string a, string b) => amizades.Any(x => x.dtAceite != null && Par(x, a, b));
 

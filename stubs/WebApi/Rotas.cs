@@ -422,7 +422,7 @@ namespace WebApi
                 var idEvento = Int(ctx, "idEvento");
                 if (a == null || !Inscrito(eu, idEvento))
                     return Json(false);
-                loja.avaliacoes.RemoveAll(x => Loja.Igual(x.dsEmail, eu.dsEmail) && x.idEvento == idEvento && x.idOficina == null);
+                loja.avaliacoes.Remove(AvaliacaoDe(eu, idEvento, null));
                 loja.avaliacoes.Add(new Avaliacao
                 {
                     dsEmail = eu.dsEmail,
@@ -477,7 +477,7 @@ namespace WebApi
                 int idEvento = Int(ctx, "idEvento"), idOficina = Int(ctx, "idOficina");
                 if (a == null || !eu.oficinas.Contains(idOficina))
                     return Json(false);
-                loja.avaliacoes.RemoveAll(x => Loja.Igual(x.dsEmail, eu.dsEmail) && x.idEvento == idEvento && x.idOficina == idOficina);
+                loja.avaliacoes.Remove(AvaliacaoDe(eu, idEvento, idOficina));
                 loja.avaliacoes.Add(new Avaliacao
                 {
                     dsEmail = eu.dsEmail,

@@ -272,6 +272,9 @@ namespace WebApi
         public List<Mensagem> mensagens { get; set; } = new List<Mensagem>();
         public List<TokenPush> tokensPush { get; set; } = new List<TokenPush>();
 
+        /// <summary>Refresh tokens handed out at login: token and user e-mail.</summary>
+        public Dictionary<string, string> refreshTokens = new Dictionary<string, string>();
+
         /// <summary>Bearer tokens: token, user e-mail and expiry.</summary>
         public Dictionary<string, (string dsEmail, DateTime expira)> tokens = new Dictionary<string, (string, DateTime)>();
 

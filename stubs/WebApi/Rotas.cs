@@ -110,18 +110,24 @@ namespace WebApi
 
         static void MapearConta(RouteGroupBuilder api)
         {
-            // OAuth password grant.
+            // OAuth password grant, and the refresh token grant that renews a session.
             api.MapPost("/token", async (HttpContext ctx) =>
             {
                 var form = await ctx.Request.ReadFormAsync();
                 lock (loja)
                 {
-                    var u = loja.UsuarioPorEmail(form["username"]);
-                    if (form["grant_type"] != "password" || u == null || u.dsSenha != form["password"])
+                    var renovar = form["grant_type"] == "refresh_token";
+                    var u = renovar
+                        ? loja.UsuarioPorEmail(loja.refreshTokens.GetValueOrDefault(form["refresh_token"].ToString()))
+                        : loja.UsuarioPorEmail(form["username"]);
+                    if (!renovar && (form["grant_type"] != "password" || u?.dsSenha != form["password"]) || u == null)
                         return Results.Json(new { error = "invalid_grant", error_description = "O usuário ou a senha estão incorretos." }, statusCode: 400);
                     var token = Guid.NewGuid().ToString("N");
                     loja.tokens[token] = (u.dsEmail, DateTime.Now.AddSeconds(loja.segundosToken));
-                    return Json(new { access_token = token, token_type = "bearer", expires_in = loja.segundosToken });
+                    string refresh = null;
+                    if (!renovar)
+                        loja.refreshTokens[refresh = Guid.NewGuid().ToString("N")] = u.dsEmail;
+                    return Json(new { access_token = token, token_type = "bearer", expires_in = loja.segundosToken, refresh_token = refresh });
                 }
             });
 

@@ -59,11 +59,12 @@ namespace GARVEDOR.MobileApp.Eventos.Tests
         }
 
         [Fact]
-        public void Token_vencido_e_renovado_com_a_senha_salva_e_renovacao_recusada_desloga()
+        public void Token_vencido_e_renovado_com_o_refresh_token_e_renovacao_recusada_desloga()
         {
             using var c = new Celular();
             c.Entrar("ana@exemplo.com", "ana123");
             var usuario = Salvo(c);
+            Assert.Null(usuario.dsSenha);
             usuario.expires_in = DateTime.Now.AddMinutes(-1);
             Salvar(c, usuario);
             c.Ligar();
@@ -71,7 +72,7 @@ namespace GARVEDOR.MobileApp.Eventos.Tests
             Assert.NotEqual(usuario.access_token, Salvo(c).access_token);
             Assert.True(Salvo(c).expires_in > DateTime.Now);
 
-            WebApi.Servidor.Loja.UsuarioPorEmail("ana@exemplo.com").dsSenha = "trocada";
+            WebApi.Servidor.Loja.refreshTokens.Clear();
             usuario = Salvo(c);
             usuario.expires_in = DateTime.Now.AddMinutes(-1);
             Salvar(c, usuario);

@@ -112,7 +112,7 @@ namespace GARVEDOR.MobileApp.Eventos.Tests
             Assert.Contains("Senha Alterada Com Sucesso!", c.Tela);
             c.Tocar("(Ok)");
             Assert.Equal("nova456", WebApi.Servidor.Loja.UsuarioPorEmail("ana@exemplo.com").dsSenha);
-            Assert.Equal("nova456", GARVEDOR.MobileApp.Eventos.Services.UsuarioServices.UsuarioApp.dsSenha);
+            Assert.Null(GARVEDOR.MobileApp.Eventos.Services.UsuarioServices.UsuarioApp.dsSenha);
 
             c.Tocar("times-circle");
             c.Tocar("Sair");

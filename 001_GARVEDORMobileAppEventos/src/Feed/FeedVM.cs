@@ -54,8 +54,12 @@ namespace GARVEDOR.MobileApp.Eventos.Feed
             {
                 OnLoadMore = async () => 
                 {
-                    // load the next page
+                    // load the next page; a failed request adds nothing
                     var Feeds = await GetFeedAsync(false);
+                    if (Feeds == null)
+                    {
+                        return new List<FeedItem>();
+                    }
 
                     // Each item's like color is derived from IsCurtiu: true gives the blue tone,
                     // false or null gives the dark red.
@@ -143,14 +147,14 @@ namespace GARVEDOR.MobileApp.Eventos.Feed
 
         /// <summary>
         /// Increments nrPage before each request, so every call asks for the next page; returns
-        /// null when the service call throws.
+        /// null when the service call throws, and then the same page is asked for again.
         /// </summary>
         public async Task<List<FeedItem>> GetFeedAsync(bool Inicializou)
         {
             try
             {
-                // The page index advances even when the request fails, so a failed page is skipped
-                // on the next call.
+                // The page index goes back when the request fails, so a failed page is asked for
+                // again on the next call.
                 nrPage++;
                 List<FeedItem> Feed = await FeedService.GetFeedAsync(UsuarioServices.UsuarioApp.idEventoSelecionado, nrPage, PageSize);
 
@@ -158,6 +162,7 @@ namespace GARVEDOR.MobileApp.Eventos.Feed
             }
             catch
             {
+                nrPage--;
                 return null;
             }
         }

@@ -90,7 +90,10 @@ namespace GARVEDOR.MobileApp.Eventos.Models
                     idAnotacaoMaterial = anotacaoatualizada.idAnotacaoMaterial;
                 }
             }
-            catch { }
+            catch
+            {
+                await Services.DialogServices.MostrarMensagem("", "Ocorreu Um Problema Ao Salvar Sua Anotação, Tente Novamente Mais Tarde...");
+            }
 
         }
 

@@ -18,6 +18,7 @@ namespace GARVEDOR.MobileApp.Eventos.Models
         public string dsCelular { get; set; }
         public string enderecoIp { get; set; }
         public string access_token { get; set; }
+        public string refresh_token { get; set; }
         public string token_type { get; set; }
         public DateTime expires_in { get; set; }
         public int idEventoSelecionado { get; set; }

@@ -33,8 +33,9 @@ namespace GARVEDOR.MobileApp.Eventos.Services
         /// <summary>
         /// Order matters. The message handler and the hub subscription are set up before Start so
         /// no incoming message is missed. The dsEmail header must be added before Start, because
-        /// headers go out when the connection opens. Any exception is swallowed and IsConectou
-        /// stays unchanged.
+        /// headers go out when the connection opens. IsConectou is set at once, so a second screen
+        /// does not connect again, and goes back to false when Start fails. Any exception is
+        /// swallowed and IsConectou stays unchanged.
         /// </summary>
         public static void ConectarNoChat()
         {
@@ -44,7 +45,9 @@ namespace GARVEDOR.MobileApp.Eventos.Services
 
                 // A message is added only when it comes from the friend whose chat is open
                 // (IsEmailAmigo). ListMessages and IsTela must already be set when it arrives.
-                OnMessageReceived += (name, message) =>
+                // The handler replaces the one of an earlier connection, and runs on the main
+                // thread because the list is on screen.
+                OnMessageReceived = (name, message) => Device.BeginInvokeOnMainThread(() =>
                 {
                     if (IsEmailAmigo == name)
                     {
@@ -53,7 +56,7 @@ namespace GARVEDOR.MobileApp.Eventos.Services
                         IsTela.AjustaChatParaBaixo();
                         
                     }
-                };
+                });
 
 
                 ChatHubProxy = Connection.CreateHubProxy("ChatHub");
@@ -65,9 +68,9 @@ namespace GARVEDOR.MobileApp.Eventos.Services
                 Connection.Headers.Add("dsEmail", UsuarioServices.UsuarioApp.dsEmail);
 
                 
-                Connection.Start();
-
                 IsConectou = true;
+
+                Connection.Start().ContinueWith(t => IsConectou = t.Exception == null);
             }
             catch
             {

@@ -69,7 +69,7 @@ namespace GARVEDOR.MobileApp.Eventos.Services
         /// </summary>
         public async Task<bool> PostConfirmarPresencaParticipanteAutomaticoAsync(string p_dsQrCode)
         {
-            var url = $"{AppSettings.WebApiUrl}/Np/Eventos/Api/Consultor/PostConfirmarPresencaParticipanteAutomatico?p_dsQrCode={p_dsQrCode}";
+            var url = $"{AppSettings.WebApiUrl}/Np/Eventos/Api/Consultor/PostConfirmarPresencaParticipanteAutomatico?p_dsQrCode={Uri.EscapeDataString(p_dsQrCode ?? string.Empty)}";
             var bln = await RequestService.PostAsyncSecure<bool>(url, null);
             return bln;
         }

@@ -17,6 +17,14 @@ namespace GARVEDOR.MobileApp.Eventos.Services
             await Application.Current.MainPage.DisplayAlert(titulo, mensagem, "Ok");
         }
 
+        /// <summary>
+        /// Tells the user that a request to the server failed.
+        /// </summary>
+        public static async Task MostrarErroConexao()
+        {
+            await MostrarMensagem("", "Não foi possível se conectar ao GARVEDOR EVENTS, verifique sua conexão de internet ou tente novamente mais tarde.");
+        }
+
         public static async Task<bool> ConfirmacaoMensagem(string titulo, string mensagem, string sim, string nao)
         {
             var val = await Application.Current.MainPage.DisplayAlert(titulo, mensagem, sim, nao);

@@ -35,7 +35,7 @@ namespace GARVEDOR.MobileApp.Eventos.Services
         /// </summary>
         public async Task<List<Evento>> GetMeusEventosAsync()
         {
-            var url = AppSettings.WebApiUrl + "/np/eventos/api/Eventos/GetEventosParticipante/?email="+UsuarioServices.UsuarioApp.dsEmail;
+            var url = AppSettings.WebApiUrl + "/np/eventos/api/Eventos/GetEventosParticipante/?email="+Uri.EscapeDataString(UsuarioServices.UsuarioApp.dsEmail ?? string.Empty);
             var eventos = await RequestService.GetAsyncSecure<List<Evento>>(url);
             return eventos;
         }

@@ -63,21 +63,21 @@ namespace GARVEDOR.MobileApp.Eventos.Services
         /// </summary>
         public async Task<List<FeedAmizadeDados>> GetAmigosAsync(string dsEmail, int nrPage, int PageSize, string BarraPesquisa)
         {
-            var url = $"{AppSettings.WebApiUrl}/Np/Eventos/Api/FeedAmizade/Get/{dsEmail}/{nrPage}/{PageSize}?p_pesquisa={BarraPesquisa}";
+            var url = $"{AppSettings.WebApiUrl}/Np/Eventos/Api/FeedAmizade/Get/{Uri.EscapeDataString(dsEmail ?? string.Empty)}/{nrPage}/{PageSize}?p_pesquisa={Uri.EscapeDataString(BarraPesquisa ?? string.Empty)}";
             var list = await RequestService.GetAsyncSecure<List<FeedAmizadeDados>>(url);
             return list;
         }
 
         public async Task<List<FeedAmizadeDados>> GetAmigosRecebidosAsync(string dsEmail, int nrPage, int PageSize, string BarraPesquisa)
         {
-            var url = $"{AppSettings.WebApiUrl}/Np/Eventos/Api/FeedAmizade/GetRecebidos/{dsEmail}/{nrPage}/{PageSize}?p_pesquisa={BarraPesquisa}";
+            var url = $"{AppSettings.WebApiUrl}/Np/Eventos/Api/FeedAmizade/GetRecebidos/{Uri.EscapeDataString(dsEmail ?? string.Empty)}/{nrPage}/{PageSize}?p_pesquisa={Uri.EscapeDataString(BarraPesquisa ?? string.Empty)}";
             var list = await RequestService.GetAsyncSecure<List<FeedAmizadeDados>>(url);
             return list;
         }
 
         public async Task<List<FeedAmizadeDados>> GetAmigosEnviadosAsync(string dsEmail, int nrPage, int PageSize, string BarraPesquisa)
         {
-            var url = $"{AppSettings.WebApiUrl}/Np/Eventos/Api/FeedAmizade/GetEnviados/{dsEmail}/{nrPage}/{PageSize}?p_pesquisa={BarraPesquisa}";
+            var url = $"{AppSettings.WebApiUrl}/Np/Eventos/Api/FeedAmizade/GetEnviados/{Uri.EscapeDataString(dsEmail ?? string.Empty)}/{nrPage}/{PageSize}?p_pesquisa={Uri.EscapeDataString(BarraPesquisa ?? string.Empty)}";
             var list = await RequestService.GetAsyncSecure<List<FeedAmizadeDados>>(url);
             return list;
         }
@@ -87,7 +87,7 @@ namespace GARVEDOR.MobileApp.Eventos.Services
         /// </summary>
         public async Task<string> GetEmailAmigoPassaporteAsync(string cdPassaporte)
         {
-            var url = $"{AppSettings.WebApiUrl}/Np/Eventos/Api/Usuario/GetDsEmail/?p_cdPassaporte={cdPassaporte}";
+            var url = $"{AppSettings.WebApiUrl}/Np/Eventos/Api/Usuario/GetDsEmail/?p_cdPassaporte={Uri.EscapeDataString(cdPassaporte ?? string.Empty)}";
 
             var email = await RequestService.GetAsyncSecure<string>(url);
             return email;

@@ -59,16 +59,14 @@ namespace GARVEDOR.MobileApp.Eventos.Services
         }
 
         /// <summary>
-        /// Renewal repeats the password login with the stored e-mail and password instead of using
-        /// a refresh token.
+        /// Renewal sends the refresh token saved at login; the password is never kept on the device.
         /// </summary>
         public static async Task<bool> RenovarToken()
         {
             List<KeyValuePair<string, string>> formContent = new List<KeyValuePair<string, string>>()
                 {
-                    new KeyValuePair<string,string>("username", UsuarioServices.UsuarioApp.dsEmail),
-                    new KeyValuePair<string,string>("password", UsuarioServices.UsuarioApp.dsSenha),
-                    new KeyValuePair<string,string>("grant_type", "password"),
+                    new KeyValuePair<string,string>("refresh_token", UsuarioServices.UsuarioApp.refresh_token ?? string.Empty),
+                    new KeyValuePair<string,string>("grant_type", "refresh_token"),
                     new KeyValuePair<string,string>("platform_origin", "NPEvents.Mobile"),
                     new KeyValuePair<string, string>("NewRefreshToken", "false"),
                     new KeyValuePair<string,string>("VerificaConexoesAtivas", "false"),

@@ -20,9 +20,9 @@ namespace GARVEDOR.MobileApp.Eventos.Services
         }
         public async Task<PassaporteUsuario> GetPassaporteUsuarioAsync(int idEvento)
         {
-            // The login comes from the current app user's email and is put into the query string
-            // as it stands, so a signed-in user must be set before this call.
-            string uri = AppSettings.WebApiUrl + "/GARVEDOR/Eventos/Api/Usuario/GetDadosUsuarioEventos/?p_dslogin=" + UsuarioServices.UsuarioApp.dsEmail + "&p_idevento=" + idEvento;
+            // The login comes from the current app user's email, escaped into the query string, so
+            // a signed-in user must be set before this call.
+            string uri = AppSettings.WebApiUrl + "/GARVEDOR/Eventos/Api/Usuario/GetDadosUsuarioEventos/?p_dslogin=" + Uri.EscapeDataString(UsuarioServices.UsuarioApp.dsEmail ?? string.Empty) + "&p_idevento=" + idEvento;
 
             return await RequestService.GetAsyncSecure<PassaporteUsuario>(uri);
         }

@@ -76,12 +76,10 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels
 
             IsBusy = true;
 
-            // Runs outside the try, so a failure here does not reach the catch or the finally and
-            // leaves IsBusy set.
-            AvaliacaoEvento = await AvaliacoesService.GetEventoAvaliadoAsync(UsuarioServices.UsuarioApp.idEventoSelecionado);
-
             try
             {
+                AvaliacaoEvento = await AvaliacoesService.GetEventoAvaliadoAsync(UsuarioServices.UsuarioApp.idEventoSelecionado);
+
                 //Colocando Cor no Status da Avaliação
                 if (AvaliacaoEvento.qtdAvaliacoes != 0)
                 {
@@ -127,6 +125,7 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels
             }
             catch
             {
+                await DialogServices.MostrarErroConexao();
                 return new List<DadosAvaliacaoOficina>();
             }
             finally

@@ -142,7 +142,7 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels
                     UsuarioServices.SalvarUsuario(new Usuario
                     {
                         dsEmail = IsUsuario.dsEmail.ToLower(),
-                        dsSenha = IsUsuario.dsSenha,
+                        refresh_token = ResponseLogin.refresh_token,
                         access_token = ResponseLogin.access_token,
                         token_type = ResponseLogin.token_type,
                         expires_in = System.DateTime.Now.AddSeconds(System.Convert.ToInt32(ResponseLogin.expires_in)),

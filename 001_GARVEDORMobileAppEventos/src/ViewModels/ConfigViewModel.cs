@@ -65,9 +65,9 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels
                         if (retorno == "Senha Alterada Com Sucesso!")
 					    {
 						    var user = UsuarioServices.UsuarioApp;
-						    // The stored user gets the new password, is saved and reloaded before
-						    // the form resets, so UsuarioApp holds the new value.
-						    user.dsSenha = IsUsuario.dsSenhaConfirma;
+						    // The stored user keeps no password (renewal uses the refresh token); it
+						    // is saved and reloaded before the form resets.
+						    user.dsSenha = null;
 						    UsuarioServices.SalvarUsuario(user);
 						    UsuarioServices.CarregaUsuario();
 						    // The form is reset with only the email, so the typed password fields

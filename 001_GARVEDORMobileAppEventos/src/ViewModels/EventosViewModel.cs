@@ -342,7 +342,7 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels
         {
             if (!IsBusy)
             {
-                var response = from Li in IsEventosResponse
+                var response = from Li in IsEventosResponse ?? new List<Evento>()
                                where Li.nmEvento.ToLower().Contains(isTextSearch.ToLower())
                                select Li;
 

@@ -86,11 +86,18 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels
         }
 
         /// <summary>
-        /// Fire-and-forget: this is async void, so callers cannot await it or catch its exceptions.
+        /// Fire-and-forget: this is async void, so a failed post is dropped here; the token is sent
+        /// again the next time the home opens.
         /// </summary>
         public async void AtualizaTokenApi() 
         {
-            await HomeLogadoService.PostSalvarTokenOneSignalAsync(UsuarioServices.UsuarioApp.idEventoSelecionado);
+            try
+            {
+                await HomeLogadoService.PostSalvarTokenOneSignalAsync(UsuarioServices.UsuarioApp.idEventoSelecionado);
+            }
+            catch
+            {
+            }
         }
 
         /// <summary>

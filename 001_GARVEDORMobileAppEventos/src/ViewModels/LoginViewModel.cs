@@ -126,7 +126,7 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels
                     UsuarioServices.SalvarUsuario(new Usuario
                     {
                         dsEmail = Usuario.dsLogin.ToLower(),
-                        dsSenha = Usuario.dsSenha,
+                        refresh_token = result.refresh_token,
                         access_token = result.access_token,
                         token_type = result.token_type,
                         expires_in = DateTime.Now.AddSeconds(Convert.ToInt32(result.expires_in)),
@@ -156,6 +156,7 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels
             catch
             {
                 IsRunning = false;
+                await DialogServices.MostrarErroConexao();
                 return;
             }
             finally

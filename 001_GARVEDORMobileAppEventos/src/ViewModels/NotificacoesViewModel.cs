@@ -89,12 +89,14 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels
 
 
         /// <summary>
-        /// First hides the list and shows the spinner. An empty result then shows the empty label,
-        /// and a non-empty result shows the list.
+        /// First hides the list and the empty label and shows the spinner. An empty result then
+        /// shows the empty label, and a non-empty result shows the list; the spinner stops on
+        /// every path.
         /// </summary>
         private async void CarregaNotificacoes() 
         {
             IsListVisible = false;
+            IsLabelNullVisible = false;
             IsCarregando = true;
             try
             {
@@ -117,7 +119,11 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels
             }
             catch 
             {
-
+                await DialogServices.MostrarErroConexao();
+            }
+            finally
+            {
+                IsCarregando = false;
             }
         }
 

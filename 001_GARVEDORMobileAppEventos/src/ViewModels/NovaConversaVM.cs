@@ -43,7 +43,8 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels
             {
                 OnLoadMore = async () =>
                 {
-			        // If the request fails, the page comes back empty but nrPage still advances.
+			        // If the request fails, the page comes back empty and nrPage stays, so the next
+			        // scroll asks for the same page.
 			        IsBusy = true;
 			        var items = new List<FeedAmizadeDados>();
 			        try
@@ -52,15 +53,16 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels
 				        items = await JsonServices.GetAsyncSecure<List<FeedAmizadeDados>>(AppSettings.WebApiUrl, "/np/eventos/api/feedamizade/Get/" + Uri.EscapeDataString(UsuarioServices.UsuarioApp.dsEmail ?? string.Empty) + "/" + nrPage.ToString() + "/" + PageSize.ToString() + "?p_pesquisa=" + Uri.EscapeDataString(IsBarraPesquisa ?? string.Empty), UsuarioServices.UsuarioApp.token_type, UsuarioServices.UsuarioApp.access_token);
 				        for (int x = 0; x < items.Count(); x++)
 				        {
-					        // A null dsNome throws here and drops the whole page. Example: "ALL
-					        // CAPS NAME" becomes "All Caps Name".
-					        items.ElementAt(x).dsNome = myTI.ToTitleCase(items.ElementAt(x).dsNome.ToLower());
+					        // A null dsNome counts as empty. Example: "ALL CAPS NAME" becomes "All
+					        // Caps Name".
+					        items.ElementAt(x).dsNome = myTI.ToTitleCase((items.ElementAt(x).dsNome ?? string.Empty).ToLower());
 				        }
+				        nrPage++;
 			        }
 			        catch
 			        {
+				        items = new List<FeedAmizadeDados>();
 			        }
-			        nrPage++;
 			        IsBusy = false;
 
 			        return items;
@@ -194,6 +196,11 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels
         string isBarraPesquisa;
 
         /// <summary>
+        /// Counts the searches; a search that a newer one has overtaken adds nothing.
+        /// </summary>
+        int nrCarga;
+
+        /// <summary>
         /// Gets or sets the is busca.
         /// </summary>
         /// <value>The is busca.</value>
@@ -225,6 +232,7 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels
         {
             // Calling OnLoadMore directly does not add its result to ItemsAmigos. Only the page 0
             // list fetched below is added.
+            var carga = ++nrCarga;
             ItemsAmigos.Clear();
             await ItemsAmigos.OnLoadMore();
             // The page counter resets so the first page is fetched directly, whatever OnLoadMore
@@ -234,6 +242,10 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels
             try
             {
                 items = await JsonServices.GetAsyncSecure<List<FeedAmizadeDados>>(AppSettings.WebApiUrl, "/np/eventos/api/feedamizade/Get/" + Uri.EscapeDataString(UsuarioServices.UsuarioApp.dsEmail ?? string.Empty) + "/" + nrPage.ToString() + "/" + PageSize.ToString() + "?p_pesquisa=" + Uri.EscapeDataString(IsBarraPesquisa ?? string.Empty), UsuarioServices.UsuarioApp.token_type, UsuarioServices.UsuarioApp.access_token);
+                if (carga != nrCarga)
+                {
+                    return;
+                }
                 for (int x = 0; x < items.Count(); x++)
                 {
                     items.ElementAt(x).dsNome = myTI.ToTitleCase(items.ElementAt(x).dsNome.ToLower());

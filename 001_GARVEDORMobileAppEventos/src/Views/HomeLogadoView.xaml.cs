@@ -40,9 +40,9 @@ namespace GARVEDOR.MobileApp.Eventos.Views {
             catch {
             }
             finally {
-                // Set even when the load throws, so after a failed first load later visits take
-                // the else branch with IsDadosDadosMobile possibly unset.
-                _Carregou = true;
+                // Set only once the event data is there, so after a failed first load the next
+                // visit loads everything again.
+                _Carregou = ViewModel.IsDadosDadosMobile != null;
             }
         }
 

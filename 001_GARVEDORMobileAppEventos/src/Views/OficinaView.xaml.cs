@@ -46,8 +46,8 @@ namespace GARVEDOR.MobileApp.Eventos.Views
 
             catch
             {
-                // Any failure while loading leaves the page rather than showing empty details.
-                await AppSettings.Navigator.Navigation.PopAsync();
+                // Any failure while loading closes this popup rather than showing empty details.
+                await PopupNavigation.Instance.PopAsync();
             }
         }
         /// <summary>

@@ -24,6 +24,12 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels.Consultor
         //cmd escaneia voucher
         public async Task<bool> ActionEscanearVoucher(string QrVoucher)
         {
+            // A scan that arrives while another is confirmed is skipped here, before the finally
+            // below could clear the running one's IsBusy.
+            if (IsBusy)
+            {
+                return true;
+            }
             try
             {
                 if (!IsBusy)
@@ -52,7 +58,7 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels.Consultor
             }
             finally
             {
-                // Runs on every path, so IsBusy is always false after the method returns.
+                // Runs on every path of a scan that was not skipped, so IsBusy is false after it.
                 IsBusy = false;
             }
         }

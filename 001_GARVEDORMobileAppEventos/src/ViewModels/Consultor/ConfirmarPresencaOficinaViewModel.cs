@@ -112,6 +112,12 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels.Consultor
         /// </summary>
         public async Task<bool> ActionEscanearParticipante(string QrParticipante)
         {
+            // A scan that arrives while another is confirmed is skipped here, before the finally
+            // below could clear the running one's IsBusy.
+            if (IsBusy)
+            {
+                return true;
+            }
             try
             {
                 if (IsBusy == false)
@@ -164,8 +170,8 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels.Consultor
             }
             finally
             {
-                // Runs on every exit path, including the early returns, so IsBusy is always reset
-                // here.
+                // Runs on every exit path of a scan that was not skipped, including the early
+                // returns, so IsBusy is always reset here.
                 IsBusy = false;
             }
         }

@@ -30,7 +30,8 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels.Feed
             IsListaAmigosVazio = false;
 
             // Each OnLoadMore fetches the page nrPage with the current search text, title-cases
-            // the names, links each item back to this view model and then advances nrPage.
+            // the names, links each item back to this view model and then advances nrPage; a failed
+            // fetch leaves nrPage as it was.
             ItemsAmigos = new InfiniteScrollCollection<FeedAmizadeDados>
             {
                 OnLoadMore = async () =>
@@ -63,10 +64,10 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels.Feed
                     }
                     catch
                     {
-                        // On failure the friends loader returns null and leaves IsBusy true and
-                        // nrPage unchanged; the other two loaders instead return an empty list and
-                        // still advance the page.
-                        return null;
+                        // On failure every loader returns an empty list and leaves nrPage
+                        // unchanged, so the next scroll asks for the same page again.
+                        IsBusy = false;
+                        return new List<FeedAmizadeDados>();
                     }
                 }
             };
@@ -88,13 +89,13 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels.Feed
 
                             items.ElementAt(i).tlAmigos = this;
                         }
+
+                        nrPage++;
                     }
                     catch
                     {
-
+                        items = new List<FeedAmizadeDados>();
                     }
-
-                    nrPage++;
 
                     IsBusy = false;
 
@@ -119,13 +120,13 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels.Feed
 
                             items.ElementAt(i).tlAmigos = this;
                         }
+
+                        nrPage++;
                     }
                     catch
                     {
-
+                        items = new List<FeedAmizadeDados>();
                     }
-
-                    nrPage++;
 
                     IsBusy = false;
 
@@ -169,6 +170,11 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels.Feed
         /// </summary>
         int nrPage;
 
+        /// <summary>
+        /// Counts the tab loads and searches; a load that a newer one has overtaken adds nothing.
+        /// </summary>
+        int nrCarga;
+
         InfiniteScrollCollection<FeedAmizadeDados> _itemsAmigos;
         public InfiniteScrollCollection<FeedAmizadeDados> ItemsAmigos { get { return _itemsAmigos; } set { _itemsAmigos = value; OnPropertyChanged("ItemsAmigos"); } }
         public InfiniteScrollCollection<FeedAmizadeDados> ItemsAmigosRecebidos { get; }
@@ -184,7 +190,7 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels.Feed
         string isBarraPesquisa;
         /// <summary>
         /// Setting the search text reloads the tab that is visible, so every keystroke refetches
-        /// from page 0.
+        /// from page 0; only the newest of these loads fills the list.
         /// </summary>
         public string IsBarraPesquisa { get { return isBarraPesquisa; } set { isBarraPesquisa = value; ActionPesquisaAmigos(); } }
         #endregion
@@ -193,6 +199,7 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels.Feed
 
         public async Task InicializaAmigos()
         {
+            var carga = ++nrCarga;
             try
             {
                 ItemsAmigos.Clear();
@@ -205,6 +212,10 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels.Feed
                 List<FeedAmizadeDados> items = new List<FeedAmizadeDados>();
 
                 items = await FeedService.GetAmigosAsync(UsuarioApp.dsEmail, nrPage, PageSize, IsBarraPesquisa);
+                if (carga != nrCarga)
+                {
+                    return;
+                }
 
                 for (int i = 0; i < items.Count(); i++)
                 {
@@ -237,6 +248,7 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels.Feed
 
         public async Task InicializaAmigosRecebidos()
         {
+            var carga = ++nrCarga;
             ItemsAmigosRecebidos.Clear();
             // Same order as InicializaAmigos: load via OnLoadMore, then reset the counter and
             // append a fresh page 0.
@@ -247,6 +259,10 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels.Feed
             try
             {
                 items = await FeedService.GetAmigosRecebidosAsync(UsuarioApp.dsEmail, nrPage, PageSize, IsBarraPesquisa);
+                if (carga != nrCarga)
+                {
+                    return;
+                }
 
                 for (int i = 0; i < items.Count(); i++)
                 {
@@ -254,15 +270,14 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels.Feed
 
                     items.ElementAt(i).tlAmigos = this;
                 }
+
+                // Set only when page 0 came, so after a failed fetch the next load asks for it.
+                nrPage = 1;
             }
             catch
             {
 
             }
-
-            // Set even when the fetch failed, so the next scroll asks for page 1 although page 0
-            // was never added.
-            nrPage = 1;
 
             ItemsAmigosRecebidos.AddRange(items);
 
@@ -278,6 +293,7 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels.Feed
 
         public async Task InicializaAmigosEnviados()
         {
+            var carga = ++nrCarga;
             ItemsAmigosEnviados.Clear();
             // Same order as InicializaAmigos: load via OnLoadMore, then reset the counter and
             // append a fresh page 0.
@@ -288,6 +304,10 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels.Feed
             try
             {
                 items = await FeedService.GetAmigosEnviadosAsync(UsuarioApp.dsEmail, nrPage, PageSize, IsBarraPesquisa);
+                if (carga != nrCarga)
+                {
+                    return;
+                }
 
                 for (int i = 0; i < items.Count(); i++)
                 {
@@ -295,13 +315,13 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels.Feed
 
                     items.ElementAt(i).tlAmigos = this;
                 }
+
+                nrPage = 1;
             }
             catch
             {
 
             }
-
-            nrPage = 1;
 
             ItemsAmigosEnviados.AddRange(items);
 
@@ -359,7 +379,7 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels.Feed
             }
             catch
             {
-
+                await DialogServices.MostrarErroConexao();
             }
         }
 

@@ -63,7 +63,7 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels.MapaEvento
             }
             catch(Exception ex)
             {
-
+                await DialogServices.MostrarErroConexao();
             }
 
         }

@@ -53,7 +53,10 @@ namespace GARVEDOR.MobileApp.Eventos.Models
                         IsTela.ItensAnotacoes.Remove(this);
                     }
                 }
-                catch { }
+                catch
+                {
+                    await Services.DialogServices.MostrarErroConexao();
+                }
 
             }
             else
@@ -134,7 +137,10 @@ namespace GARVEDOR.MobileApp.Eventos.Models
                     }
                 }
             }
-            catch { }
+            catch
+            {
+                await Services.DialogServices.MostrarErroConexao();
+            }
 
         }
 

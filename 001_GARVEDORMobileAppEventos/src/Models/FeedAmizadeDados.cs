@@ -51,7 +51,10 @@ namespace GARVEDOR.MobileApp.Eventos.Models
                         await Services.DialogServices.MostrarMensagem("", "Amigo Removido Com Sucesso!!");
                     }
                 }
-                catch { }
+                catch
+                {
+                    await Services.DialogServices.MostrarErroConexao();
+                }
             }
         }
         /// <summary>
@@ -78,7 +81,10 @@ namespace GARVEDOR.MobileApp.Eventos.Models
                     await Services.DialogServices.MostrarMensagem("", "Amigo Aceito Com Sucesso!!");
                 }
             }
-            catch { }
+            catch
+            {
+                await Services.DialogServices.MostrarErroConexao();
+            }
 
         }
         /// <summary>
@@ -103,7 +109,10 @@ namespace GARVEDOR.MobileApp.Eventos.Models
                     await Services.DialogServices.MostrarMensagem("", "Amigo Rejeitado Com Sucesso!!");
                 }
             }
-            catch { }
+            catch
+            {
+                await Services.DialogServices.MostrarErroConexao();
+            }
 
         }
 
@@ -130,7 +139,10 @@ namespace GARVEDOR.MobileApp.Eventos.Models
                     await Services.DialogServices.MostrarMensagem("", "Solicitação de amizade cancelada com Sucesso!!");
                 }
             }
-            catch { }
+            catch
+            {
+                await Services.DialogServices.MostrarErroConexao();
+            }
 
         }
         /// <summary>

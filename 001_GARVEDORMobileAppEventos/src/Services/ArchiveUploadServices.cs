@@ -48,11 +48,11 @@ namespace GARVEDOR.MobileApp.Eventos.Services
             if (PermissaoCamera==Xamarin.Essentials.PermissionStatus.Granted&& PermissaoArmazenamento == Xamarin.Essentials.PermissionStatus.Granted && PermiisSaoEscrita == Xamarin.Essentials.PermissionStatus.Granted)
             {
                 await Plugin.Media.CrossMedia.Current.Initialize();
-                // When picking is unsupported the message is shown, but PickPhotoAsync is still
-                // called next.
+                // When picking is unsupported the message is shown and nothing is picked.
                 if (!Plugin.Media.CrossMedia.Current.IsPickPhotoSupported)
                 {
                     await Eventos.Services.DialogServices.MostrarMensagem("Aviso", "Galeria de fotos não suportada.");
+                    return null;
                 }
                 return await Plugin.Media.CrossMedia.Current.PickPhotoAsync();
 

@@ -133,6 +133,7 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels
             }
             catch
             {
+                await DialogServices.MostrarErroConexao();
                 return null;
             }
             finally

@@ -67,6 +67,7 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels
             }
             catch
             {
+                await DialogServices.MostrarErroConexao();
                 return new ObservableCollection<AnotacaoMaterial>();
             }
             finally

@@ -60,8 +60,8 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels
             ChatServices.IsTelaBatePapo = this;
 
             IsChatVazio = false;
-            // OnLoadMore fetches the page in nrPage and then advances nrPage even when the request
-            // failed, so a failed page is skipped rather than retried.
+            // OnLoadMore fetches the page in nrPage and then advances nrPage; a failed request
+            // leaves nrPage, so the page is asked for again.
             ItemsChat = new InfiniteScrollCollection<FeedChatDados>
             {
                 OnLoadMore = async () =>
@@ -84,11 +84,12 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels
                             // Back-reference so each item can reach the list it belongs to.
                             items.ElementAt(x).ItemsChat = ItemsChat;
                         }
+                        nrPage++;
                     }
                     catch
                     {
+                        items = new List<FeedChatDados>();
                     }
-                    nrPage++;
                     IsBusy = false;
                     return items;
                 },
@@ -175,11 +176,13 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels
             }
             catch
             {
+                // A failed first page is told as such, not shown as an empty chat list.
+                await DialogServices.MostrarErroConexao();
+                return;
             }
             nrPage = 1;
             ItemsChat.AddRange(items);
-            // The empty state depends only on this first page, so a failed request also shows the
-            // chat as empty.
+            // The empty state depends only on this first page.
             if (items.Count() == 0)
             {
                 IsChatVazio = true;

@@ -152,7 +152,8 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels
         public async Task CarregaMaisMensagens()
         {
 			// The page advances before the request, so the first call after construction asks for
-			// page 1 with 15 messages. It stays advanced even when the call fails or returns null.
+			// page 1 with 15 messages. It goes back when the call fails, so that page is asked for
+			// again.
 			IsnrPage = IsnrPage + 1;
 			try
 			{
@@ -190,6 +191,8 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels
 			}
 			catch
 			{
+				IsnrPage = IsnrPage - 1;
+				await DialogServices.MostrarErroConexao();
 			}
 		}
 

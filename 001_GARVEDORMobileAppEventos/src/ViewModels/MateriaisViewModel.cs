@@ -135,15 +135,16 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels
                 {
                     List<DadosMobileMateriais> Response = await MateriaisService.GetMateriaisPalestra(IsPalestra.idPalestra);
                     IsListMateriais = new ObservableCollection<DadosMobileMateriais>(Response);
-                    // Each load sets one of these two flags to true and sets neither back to
-                    // false.
+                    // Each load shows one of the label and the list and hides the other.
                     if (IsListMateriais.Count == 0)
                     {
                         IsLabelNullVisible = true;
+                        IsListVisible = false;
                     }
                     else
                     {
                         IsListVisible = true;
+                        IsLabelNullVisible = false;
                     }
                     return IsListMateriais;
                 }
@@ -154,10 +155,12 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels
                     if (IsListMateriais.Count == 0)
                     {
                         IsLabelNullVisible = true;
+                        IsListVisible = false;
                     }
                     else
                     {
                         IsListVisible = true;
+                        IsLabelNullVisible = false;
                     }
                     return IsListMateriais;
                 }
@@ -169,7 +172,8 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels
             catch (Exception ex)
             {
                 // A failed request returns an empty collection, the same result as an unknown
-                // session type.
+                // session type, and the user is told.
+                await DialogServices.MostrarErroConexao();
                 return new ObservableCollection<DadosMobileMateriais>();
             }
             finally

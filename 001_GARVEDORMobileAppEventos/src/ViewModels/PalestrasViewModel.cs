@@ -124,10 +124,14 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels
                         IsListPalestras.Where(z => z.tpPalestra == ObjPalestraItems.ElementAt(i).Key).First().Add(ObjPalestraItems.ElementAt(i).ElementAt(j));
                     }
                 }
-                // When the event has no sessions, the empty-list label is shown.
+                // When the event has no sessions, the empty-list label is shown; otherwise it is hidden.
                 if(IsListPalestras.Count == 0)
                 {
                     IsLabelNullVisible = true;
+                }
+                else
+                {
+                    IsLabelNullVisible = false;
                 }
                 return IsListPalestras;
             }

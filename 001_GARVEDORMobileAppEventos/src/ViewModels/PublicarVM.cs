@@ -180,7 +180,9 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels
             }
             catch
             {
-
+                // A photo that could not be read is not half kept.
+                IsFoto.NomeDocumento = null;
+                await DialogServices.MostrarMensagem("", "Não foi possível carregar a foto, tente novamente mais tarde...");
             }
         }
 
@@ -208,6 +210,8 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels
             }
             catch
             {
+                IsFoto.NomeDocumento = null;
+                await DialogServices.MostrarMensagem("", "Não foi possível carregar a foto, tente novamente mais tarde...");
             }
         }
 

@@ -119,12 +119,12 @@ namespace GARVEDOR.MobileApp.Eventos.Views
                             File = new Xamarin.Essentials.ShareFile(fileName)
                         });
                     }
-                    // Reset after sharing so the next completed download counts as a workshop file
-                    // unless the event button sets the flag again.
-                    Evento = false;
                 }
                 catch { }
             }
+            // Reset after every download, saved or not and shared or not, so the next one counts
+            // as a workshop file unless the event button sets the flag again.
+            Evento = false;
         }
 
 
@@ -137,15 +137,22 @@ namespace GARVEDOR.MobileApp.Eventos.Views
                 Evento = true;
                 var strUrl = await ViewModel.GetUrlCertificado(false, idGeracaoParticipanteEvento);
                 // A null or empty URL means no download starts and no share sheet appears; Evento
-                // stays true.
+                // goes back to false.
                 if ((strUrl != null) && (strUrl != ""))
                 {
                     // The name must match the one OnFileDownloaded builds when Evento is true, or
                     // the share request points at a missing file.
                     downloader.DownloadFile(strUrl, "CertificadoGeral.pdf");
                 }
+                else
+                {
+                    Evento = false;
+                }
             }
-            catch { }
+            catch
+            {
+                Evento = false;
+            }
         }
 
 

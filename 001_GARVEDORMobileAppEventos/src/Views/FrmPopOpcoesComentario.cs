@@ -55,11 +55,13 @@ namespace GARVEDOR.MobileApp.Eventos.Views
                 }
                 else
                 {
+                    IsComentario.flRemovido = "Não";
                     await DialogServices.MostrarMensagem("", "Ocorreu um problema ao remover este comentário, tente novamente mais tarde...");
                 }
             }
             catch
             {
+                IsComentario.flRemovido = "Não";
                 await DialogServices.MostrarMensagem("", "Ocorreu um problema ao remover este comentário, tente novamente mais tarde...");
             }
 

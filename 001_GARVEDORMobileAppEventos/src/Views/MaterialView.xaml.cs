@@ -69,10 +69,12 @@ namespace GARVEDOR.MobileApp.Eventos.Views
         }
 
         /// <summary>
-        /// This only acts when the file was saved. A failed download raises nothing visible.
+        /// The handler is released on every outcome; it only acts when the file was saved. A
+        /// failed download raises nothing visible.
         /// </summary>
         async void OnFileDownloaded(object sender, Interfaces.DownloadEventArgs e)
         {
+            downloader.OnFileDownloaded -= OnFileDownloaded;
             if (e.FileSaved)
             {
                 try
@@ -101,8 +103,6 @@ namespace GARVEDOR.MobileApp.Eventos.Views
                             File = new ShareFile(arquivo)
                         });
                     }
-
-                    downloader.OnFileDownloaded -= OnFileDownloaded;
                 }
                 catch
                 {

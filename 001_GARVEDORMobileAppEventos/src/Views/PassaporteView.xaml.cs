@@ -75,11 +75,14 @@ namespace GARVEDOR.MobileApp.Eventos.Views
                     CarregouQrCode = true;
                 }
 
-                // Only reached on success; if the fetch throws, IsBusy stays true and the loading
-                // animation keeps playing with the details hidden.
                 ViewModel.IsBusy = false;
             }
-            catch { }
+            catch
+            {
+                // A failed fetch stops the loading animation and tells the user.
+                ViewModel.IsBusy = false;
+                await Services.DialogServices.MostrarErroConexao();
+            }
         }
 
     }

@@ -40,7 +40,7 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels.Feed
 
         /// <summary>
         /// Replaces the whole collection and links each comment back to this view model; on failure
-        /// the list keeps its earlier value, which can be null.
+        /// the list keeps its earlier value, or starts empty, and the user is told.
         /// </summary>
         public async void CarregaComentarios()
         {
@@ -56,7 +56,8 @@ namespace GARVEDOR.MobileApp.Eventos.ViewModels.Feed
             }
             catch
             {
-              
+                IsListComentarios = IsListComentarios ?? new ObservableCollection<FeedComentario>();
+                await DialogServices.MostrarErroConexao();
             }
         }
 

@@ -45,6 +45,7 @@ namespace GARVEDOR.MobileApp.Eventos.Views.Consultor
                     dtRetorno = DateTime.Now
                 };
 
+                PickerModulos.Items.Clear();
                 foreach (Modulo modulo in ViewModel.IsParticipante.lstModulosConsultor)
                 {
                     PickerModulos.Items.Add(modulo.nmModulo);

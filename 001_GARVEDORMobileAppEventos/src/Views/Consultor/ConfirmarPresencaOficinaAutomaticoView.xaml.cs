@@ -82,6 +82,8 @@ namespace GARVEDOR.MobileApp.Eventos.Views.Consultor
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
+            // Scanning stops while the page is hidden; OnAppearing turns it on again.
+            zxing.IsScanning = false;
             Plugin.DeviceOrientation.CrossDeviceOrientation.Current.LockOrientation(DeviceOrientations.Portrait);
         }
 

@@ -134,6 +134,8 @@ namespace GARVEDOR.MobileApp.Eventos.Views.Consultor
 		protected override void OnDisappearing()
 		{
 			base.OnDisappearing();
+			// Scanning stops while the page is hidden; OnAppearing turns it on again.
+			zxing.IsScanning = false;
 			CrossDeviceOrientation.Current.LockOrientation(DeviceOrientations.Portrait);
 		}
 

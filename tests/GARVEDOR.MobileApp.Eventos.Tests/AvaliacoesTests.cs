@@ -36,6 +36,10 @@ namespace GARVEDOR.MobileApp.Eventos.Tests
             Assert.Contains("Congresso de Gestão Pública | times-square Não Avaliado !", linhas);
             Assert.Contains("Oficina De Planejamento | Paula Souza | times-square Não Avaliado !", linhas);
             Assert.Contains("Oficina De Indicadores | João Pereira | check-square Você Avaliou Obrigado !", linhas);
+
+            // Out of reach, the overview says so and stops loading.
+            c.Fazer("back");
+            Assert.DoesNotContain("(animação", c.AbrirSemServidor("Avaliações"));
         }
 
         [Fact]

@@ -41,14 +41,38 @@ namespace GARVEDOR.MobileApp.Eventos.Tests
         }
 
         /// <summary>Starts the phone with its data folder, as a new process would.</summary>
-        public void Ligar(bool online = true)
+        public void Ligar(bool online = true, string api = null)
         {
             UsuarioServices.UsuarioApp = new Usuario();
             ChatServices.IsConectou = false;
             Telefone = new Telefone(Saida.Add, pergunta => Respostas.Count > 0 ? Respostas.Dequeue() : null);
-            Telefone.Iniciar(Api, Pasta, online);
+            Telefone.Iniciar(api ?? Api, Pasta, online);
             Tela = Telefone.Tela();
         }
+
+        /// <summary>An address on a loopback port where nothing listens: the server out of reach.</summary>
+        public static string Fora()
+        {
+            var livre = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            livre.Start();
+            livre.Stop();
+            return $"http://127.0.0.1:{((System.Net.IPEndPoint)livre.LocalEndpoint).Port}";
+        }
+
+        public void ServidorFora() => AppSettings.WebApiUrl = Fora();
+
+        public void ServidorDeVolta() => AppSettings.WebApiUrl = Api;
+
+        /// <summary>Opens a screen with the server out of reach: it says so, and the person answers Ok.</summary>
+        public string AbrirSemServidor(string menu)
+        {
+            ServidorFora();
+            Tocar(menu);
+            Assert.Contains("Não foi possível se conectar", Tela);
+            return Tocar("(Ok)");
+        }
+
+        public bool Erros => Saida.Any(s => s.StartsWith(">> erro do app"));
 
         public string Fazer(string comando)
         {

@@ -98,6 +98,10 @@ namespace GARVEDOR.MobileApp.Eventos.Tests
             c.Tocar("(ACESSAR)");
             Assert.Contains("== alerta: invalid_grant", c.Tela);
             Assert.Contains("O usuário ou a senha estão incorretos.", c.Tela);
+            c.Tocar("(Ok)");
+            c.ServidorFora();
+            c.Tocar("(ACESSAR)");
+            Assert.Contains("Não foi possível se conectar", c.Tela);
         }
 
         [Fact]

@@ -104,6 +104,11 @@ namespace GARVEDOR.MobileApp.Eventos.Tests
             Assert.Contains("campo '': ler o capítulo 2", c.Tela);
             c.Tocar("Nova Anotação");
             c.Fazer($"type {c.N("campo")} revisar metas");
+            c.ServidorFora();
+            c.Tocar("Salvar");
+            Assert.Contains("Ocorreu Um Problema Ao Salvar Sua Anotação", c.Tela);
+            c.Tocar("(Ok)");
+            c.ServidorDeVolta();
             c.Tocar("Salvar");
             var nova = loja.anotacoes.Single(a => a.dsAnotacao == "revisar metas");
             c.Fazer($"type {c.N("campo")} revisar metas do ano");
@@ -162,12 +167,18 @@ namespace GARVEDOR.MobileApp.Eventos.Tests
             c.Fazer($"item {c.N("Cascavel")}");
             c.Tocar("Notificações");
             Assert.Contains("Nenhuma Notificação.", c.Tela);
+
+            c.Fazer("back");
+            Assert.DoesNotContain("(animação", c.AbrirSemServidor("Notificações"));
         }
 
         [Fact]
         public void Passaporte_com_nome_evento_datas_e_o_qr_do_codigo()
         {
-            using var c = NoCongresso();
+            // An e-mail with a plus sign reaches the server as it is.
+            using var c = new Celular();
+            WebApi.Servidor.Loja.UsuarioPorEmail("ana@exemplo.com").dsEmail = "ana+eventos@exemplo.com";
+            c.EntrarNoEvento("ana+eventos@exemplo.com", "ana123", "Foz do Iguaçu");
             c.Tocar("Passaporte");
             Assert.Contains("código QR_CODE: PASS-ANA", c.Tela);
             Assert.Contains("ANA SILVA", c.Tela);
@@ -183,6 +194,9 @@ namespace GARVEDOR.MobileApp.Eventos.Tests
             var bytes = Convert.FromBase64String(WebApi.Servidor.Loja.arquivos["mapa-1.png"].base64).Length;
             Assert.Contains($"imagem: ({bytes} bytes, PNG)", c.Tela);
             c.Fazer("back");
+            c.AbrirSemServidor("Mapa do Evento");
+            c.Fazer("back");
+            c.ServidorDeVolta();
             c.Tocar("Localização");
             Assert.Contains("página: https://www.google.com.br/maps/place/", c.Tela);
             c.Fazer("back");

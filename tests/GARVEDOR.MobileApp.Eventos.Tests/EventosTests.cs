@@ -28,6 +28,11 @@ namespace GARVEDOR.MobileApp.Eventos.Tests
             c.Tocar("Imperdíveis");
             Assert.Contains("Curitiba - PR", c.Tela);
             Assert.DoesNotContain("Cascavel - PR", c.Tela);
+
+            // A list that could not load filters to nothing.
+            c.Ligar(api: Celular.Fora());
+            c.Digitar("Localizar evento", "SEMIN");
+            Assert.False(c.Erros, string.Join("\n", c.Saida));
         }
 
         [Fact]
@@ -92,6 +97,18 @@ namespace GARVEDOR.MobileApp.Eventos.Tests
             }
             c.Tocar("Manual do Participante");
             Assert.Contains("Manual não disponível.", c.Tela);
+            c.Tocar("(Ok)");
+
+            // A home that could not load, nor post the push token, loads on the next visit.
+            c.Tocar("Sair");
+            c.ServidorFora();
+            c.Fazer($"item {c.N("Cascavel")}");
+            Assert.DoesNotContain("imagem: https://fotos.example/seminario.png", c.Tela);
+            Assert.False(c.Erros, string.Join("\n", c.Saida));
+            c.ServidorDeVolta();
+            c.Tocar("Agenda");
+            c.Fazer("back");
+            Assert.Contains("imagem: https://fotos.example/seminario.png", c.Tela);
         }
 
         [Fact]

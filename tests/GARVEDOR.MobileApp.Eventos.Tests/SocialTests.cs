@@ -29,6 +29,10 @@ namespace GARVEDOR.MobileApp.Eventos.Tests
             using var c = NoFeed();
             Assert.True(c.Tela.IndexOf("Até o próximo congresso!") < c.Tela.IndexOf("Chegando para a abertura."));
             Assert.DoesNotContain("Que evento incrível!", c.Tela);
+            c.ServidorFora();
+            c.Fazer($"more {c.N("lista")}");
+            Assert.False(c.Erros, string.Join("\n", c.Saida));
+            c.ServidorDeVolta();
             c.Fazer($"more {c.N("lista")}");
             Assert.Equal(1, Contar(c.Tela, "Que evento incrível!"));
             Assert.Equal(1, Contar(c.Tela, "Até o próximo congresso!"));
@@ -220,7 +224,23 @@ namespace GARVEDOR.MobileApp.Eventos.Tests
         [Fact]
         public void Chat_com_historico_mais_antigas_envio_e_recebimento_ao_vivo_copiar_e_apagar()
         {
-            using var c = NoFeed();
+            // The first connection fails with the server out of reach; the next screen connects again.
+            using var c = new Celular();
+            c.EntrarNoEvento("ana@exemplo.com", "ana123", "Foz do Iguaçu");
+            c.ServidorFora();
+            c.Tocar("Feed");
+            for (int i = 0; i < 50 && (GARVEDOR.MobileApp.Eventos.Services.ChatServices.IsConectou || c.Tela.Contains("== alerta")); i++)
+            {
+                if (c.Tela.Contains("== alerta"))
+                    c.Tocar("(Ok)");
+                System.Threading.Thread.Sleep(100);
+                c.Esperar();
+            }
+            Assert.False(GARVEDOR.MobileApp.Eventos.Services.ChatServices.IsConectou);
+            c.ServidorDeVolta();
+            c.Fazer("back");
+            c.Tocar("Feed");
+
             var recebidas = new BlockingCollection<string>();
             using var bruno = new HubConnection(c.Api.TrimEnd('/') + "/np/eventos/chatmobile");
             bruno.Headers.Add("dsEmail", "bruno@exemplo.com");
@@ -234,6 +254,8 @@ namespace GARVEDOR.MobileApp.Eventos.Tests
             Assert.DoesNotContain("Mensagem 5 ", c.Tela);
             c.Fazer($"refresh {c.N("lista")}");
             Assert.Contains("Mensagem 1 ", c.Tela);
+            var naThreadUi = new ConcurrentQueue<bool>();
+            GARVEDOR.MobileApp.Eventos.Services.ChatServices.ListMessages.CollectionChanged += (s, e) => naThreadUi.Enqueue(System.Threading.SynchronizationContext.Current is Host.LacoUi);
 
             // The app connected to the hub when the feed opened; a slow machine may still be at it.
             for (int i = 0; i < 50 && GARVEDOR.MobileApp.Eventos.Services.ChatServices.Connection.State != ConnectionState.Connected; i++)
@@ -262,8 +284,9 @@ namespace GARVEDOR.MobileApp.Eventos.Tests
                 System.Threading.Thread.Sleep(100);
                 c.Esperar();
             }
-            Assert.Contains("Olá Ana, ao vivo", c.Tela);
+            Assert.Equal(1, Contar(c.Tela, "Olá Ana, ao vivo"));
             Assert.DoesNotContain("Oi, sou o Davi", c.Tela);
+            Assert.DoesNotContain(false, naThreadUi);
 
             c.Fazer($"long {c.N("Oi Bruno!")}");
             c.Tocar("Copiar");

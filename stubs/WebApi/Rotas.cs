@@ -120,13 +120,14 @@ namespace WebApi
                     var u = renovar
                         ? loja.UsuarioPorEmail(loja.refreshTokens.GetValueOrDefault(form["refresh_token"].ToString()))
                         : loja.UsuarioPorEmail(form["username"]);
-                    if (!renovar && (form["grant_type"] != "password" || u?.dsSenha != form["password"]) || u == null)
+                    if (u == null || !renovar && (form["grant_type"] != "password" || u.dsSenha != form["password"]))
                         return Results.Json(new { error = "invalid_grant", error_description = "O usuário ou a senha estão incorretos." }, statusCode: 400);
                     var token = Guid.NewGuid().ToString("N");
                     loja.tokens[token] = (u.dsEmail, DateTime.Now.AddSeconds(loja.segundosToken));
-                    string refresh = null;
-                    if (!renovar)
-                        loja.refreshTokens[refresh = Guid.NewGuid().ToString("N")] = u.dsEmail;
+                    // A renewal keeps the refresh token it was given; a login gets a new one.
+                    var refresh = renovar ? null : Guid.NewGuid().ToString("N");
+                    if (refresh != null)
+                        loja.refreshTokens[refresh] = u.dsEmail;
                     return Json(new { access_token = token, token_type = "bearer", expires_in = loja.segundosToken, refresh_token = refresh });
                 }
             });
